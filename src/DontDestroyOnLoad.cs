@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DontDestroyOnLoad : MonoBehaviour {
+	void Start(){
+		// Keeps this object alive across scene loads from its first Start onward.
+		DontDestroyOnLoad(gameObject);
+	}
+}
