@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour
         return toReturn;
     }
     
-	public IEnumerator FadeOut(tk2dSprite sprite, float time, bool isDestroy){
+	public IEnumerator FadeOut(tk2dSprite sprite, float time, bool isDestroy = false){
 		float originalTime = time;
 		Color fromColor = sprite.color;
 		while (time >= 0)
@@ -164,7 +164,7 @@ public class GameManager : MonoBehaviour
 
         if (PlayerPrefsX.GetBool("ControlClick", false))
         {
-            PlayerTypeMovement = Structs.PlayerTypeMovement.PointClick;
+            PlayerTypeMovement = Structs.PlayerTypeMovement.ClickThere;
         }
         else
         {

@@ -217,7 +217,7 @@ public class PlayerManager : MonoBehaviour {
 		targetDirection	= (targetPosition-pezioPosition).normalized;
 	}
 
-	public void DoDamage(AudioClip clip){
+	public void DoDamage(AudioClip clip = null){
 		
 		// While flashing after a hit the fish cannot take further damage.
 		if(!isFlashing){

@@ -116,7 +116,7 @@ public class SoundManager : MonoBehaviour {
 		return -1;
 	}
 	
-	public int PlayClip(AudioClip c, bool loop){
+	public int PlayClip(AudioClip c, bool loop = false){
 		return PlayClip(c, loop, 1f);
 	}
 	
@@ -139,7 +139,7 @@ public class SoundManager : MonoBehaviour {
 		return -1;
 	}
 
-	public int PlaySound(AudioClip c, bool loop, float volume){
+	public int PlaySound(AudioClip c, bool loop = false, float volume = 1f){
         if (GameManager.Instance.IsSoundOn)
         {
             return PlayClip(c, loop, volume);

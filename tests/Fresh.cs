@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The engine stand-in is one static world, and the game keeps its state in statics too; so every
+/// test runs in its own fresh copy of the game's assemblies.
+/// </summary>
+public static class Fresh
+{
+	/// <summary>Runs the calling test in a fresh copy; true when it has, and the caller returns.</summary>
+	public static bool Elsewhere(object test, [CallerMemberName] string method = null)
+	{
+		if (AssemblyLoadContext.GetLoadContext(typeof(Fresh).Assembly) != AssemblyLoadContext.Default)
+			return false;
+		Copy copy = new Copy();
+		try
+		{
+			Type type = copy.LoadFromAssemblyPath(typeof(Fresh).Assembly.Location).GetType(test.GetType().FullName);
+			type.GetMethod(method).Invoke(Activator.CreateInstance(type), null);
+		}
+		catch (TargetInvocationException e)
+		{
+			ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
+		finally
+		{
+			copy.Unload();
+		}
+		return true;
+	}
+
+	class Copy : AssemblyLoadContext
+	{
+		public Copy() : base(true) { }
+
+		protected override Assembly Load(AssemblyName name)
+		{
+			if (name.Name != "Stubs" && name.Name != "Game" && name.Name != "Example")
+				return null;
+			return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+		}
+	}
+}
+
+/// <summary>The game started as README's command starts it, with a fresh save folder, its log kept.</summary>
+public sealed class Play
+{
+	readonly StringWriter log = new StringWriter();
+
+	public Play(params string[] commands)
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+		Engine.Out = log;
+		Program.Start();
+		Do(commands);
+	}
+
+	public Play Do(params string[] commands)
+	{
+		foreach (string command in commands)
+			Program.Command(command);
+		return this;
+	}
+
+	public string Log { get { return log.ToString().Replace("\r\n", "\n"); } }
+
+	public static GameManager Game { get { return GameManager.Instance; } }
+}
