@@ -147,3 +147,20 @@ public class TweenScale : UITweener
 		return tween;
 	}
 }
+
+/// <summary>
+/// A button that names a method: a click calls it on the target's scripts (else the button's),
+/// even while the target is inactive, as NGUI's event delegates do.
+/// </summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		foreach (Component c in (target != null ? target : gameObject).components.ToArray())
+			if (c is MonoBehaviour)
+				World.Message((MonoBehaviour)c, functionName);
+	}
+}

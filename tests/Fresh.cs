@@ -55,12 +55,34 @@ public sealed class Play
 {
 	readonly StringWriter log = new StringWriter();
 
-	public Play(params string[] commands)
+	public Play(params string[] commands) : this(null, commands) { }
+
+	/// <summary>Starts after saved() has written what a player saved before this run.</summary>
+	public Play(Action saved, params string[] commands)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		Engine.Out = log;
+		if (saved != null)
+			saved();
 		Program.Start();
 		Do(commands);
+	}
+
+	/// <summary>Started and gone through Play to the level map.</summary>
+	public static Play Map(Action saved = null)
+	{
+		return new Play(saved, "frames 30", "click ButtonPlay", "frames 40");
+	}
+
+	public static T Get<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	/// <summary>Seconds since midnight now, as the game counts battery times.</summary>
+	public static float Now
+	{
+		get { return DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second; }
 	}
 
 	public Play Do(params string[] commands)
