@@ -15,6 +15,10 @@ public static class Scenes
 		Engine.AddScene("MenuScene", MenuScene);
 		Engine.AddScene("SelectLevelScene", SelectLevelScene);
 		Engine.AddPrefab("Prefabs/SelectLevel/UserAvatar", UserAvatarPrefab);
+		Engine.AddPrefab("Prefabs/Level/Clock", ClockPrefab);
+		string[] levels = ((TextAsset)Resources.Load("Levels/Level")).text.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
+		for (int n = 1; n <= levels.Length; n++)
+			Engine.AddScene("Level_" + n, LevelScene);
 	}
 
 	static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0)
@@ -72,6 +76,16 @@ public static class Scenes
 		GameObject go = new GameObject(name);
 		go.AddComponent<ParticleSystem>();
 		go.AddComponent<Renderer>();
+		SortingLayerRender sorting = go.AddComponent<SortingLayerRender>();
+		sorting.SortingLayer = "Particles";
+		sorting.SortingOrder = 10;
+		if (name == "EnemyShoot")
+		{
+			go.AddComponent<ParticleScaler>();
+			go.AddComponent<EnemyShootParticle>();
+			go.AddComponent<SphereCollider>().radius = 5;
+			go.AddComponent<Rigidbody>();
+		}
 		return go;
 	}
 
@@ -219,5 +233,220 @@ public static class Scenes
 		director.PanelRequest = Make("PanelRequest", root);
 		Label("LabelRequest", director.PanelRequest, 13);
 		director.PanelRequest.SetActive(false);
+	}
+
+	static GameObject ClockPrefab()
+	{
+		GameObject go = new GameObject("Clock");
+		go.AddComponent<Clock>().timeText = Make("Time", go).AddComponent<tk2dTextMesh>();
+		return go;
+	}
+
+	/// <summary>A thing of the level with a sphere collider; a tag and layer when the scripts look for them.</summary>
+	static GameObject Thing(string name, float x, float y, float radius, bool trigger, string tag = "Untagged", int layer = 0)
+	{
+		GameObject go = Make(name, null, x, y);
+		go.tag = tag;
+		go.layer = layer;
+		SphereCollider sphere = go.AddComponent<SphereCollider>();
+		sphere.radius = radius;
+		sphere.isTrigger = trigger;
+		return go;
+	}
+
+	static T Sprite<T>(GameObject go, string child) where T : Component
+	{
+		return (child == null ? go : Make(child, go)).AddComponent<T>();
+	}
+
+	static void Path(string name, params Vector3[] nodes)
+	{
+		iTweenPath path = Make(name).AddComponent<iTweenPath>();
+		path.pathName = name;
+		path.nodes.AddRange(nodes);
+	}
+
+	static Door Door(string name, float x, float y, bool timed)
+	{
+		Door door = Thing(name, x, y, 30, true, "DoorBlack", 12).AddComponent<Door>();
+		door.WithTime = timed;
+		door.TimeToClose = 5;
+		GameObject wall = Make("Wall", door.gameObject);
+		wall.tag = "DoorBlack";
+		door.Wall = wall.AddComponent<tk2dSprite>();
+		wall.AddComponent<SphereCollider>().radius = 30;
+		return door;
+	}
+
+	/// <summary>
+	/// One layout for every level: from the start on the left to the end on the right, the
+	/// tutorial, plankton, toxic waste, a star, a companion fish, the conch, a switch with its
+	/// timed door, a current, and the hazards and enemies, with the HUD and its panels.
+	/// </summary>
+	static void LevelScene()
+	{
+		GameObject camera = Make("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		CameraFollow follow = camera.AddComponent<CameraFollow>();
+		follow.LeftBound = 0;
+		follow.RightBound = 1300;
+		follow.BottomBound = -100;
+		follow.TopBound = 100;
+		Make("Background").AddComponent<Renderer>().gameObject.AddComponent<ParallaxScroll>().ScrollSpeed = 0.1f;
+		Make("GameplayDirector").AddComponent<GameplayDirector>();
+		HiResScreenShots shots = Make("ScreenShots").AddComponent<HiResScreenShots>();
+		shots.directory = System.IO.Path.Combine(Application.persistentDataPath, "Screenshots");
+		shots.SuperSize = 1;
+		Make("Decoration", null, 600, 250).AddComponent<RotateSprite>();
+
+		Make("StartPosition", null, -400, 0).tag = "StartPosition";
+		GameObject player = Thing("Player", -400, 0, 10, false, "Player", 11);
+		player.AddComponent<Rigidbody>().drag = 5;
+		PlayerManager fish = player.AddComponent<PlayerManager>();
+		fish.sprite = Sprite<tk2dSprite>(player, "PlayerSprite");
+		fish.spriteAnimator = fish.sprite.gameObject.AddComponent<tk2dSpriteAnimator>();
+		TweenScale pulse = fish.sprite.gameObject.AddComponent<TweenScale>();
+		pulse.to = new Vector3(1.2f, 1.2f, 1);
+		pulse.duration = 0.5f;
+		pulse.style = UITweener.Style.PingPong;
+		pulse.enabled = false;
+		fish.Lintern1 = Sprite<Light>(player, "Lantern");
+		fish.LightOn = true;
+		fish.ClockPrefab = Engine.Prefab<Clock>("Prefabs/Level/Clock");
+
+		Thing("Tutorial", -350, 0, 30, true).AddComponent<Tutorial1>().TimeToClose = 3;
+		for (int i = 1; i <= 3; i++)
+			Thing("Placton" + i, -270 + 30 * i, 0, 8, true).AddComponent<ItemPlacton>();
+		Thing("Toxic", -150, 60, 8, true).AddComponent<ItemToxic>();
+		Torch torch = Make("Torch", null, -50, 120).AddComponent<Torch>();
+		torch.ParticleFire = Make("Fire", torch.gameObject);
+		torch.TorchLight = Sprite<Light>(torch.gameObject, "TorchLight");
+		Thing("Star", -50, 0, 8, true).AddComponent<Star>().ExternalEvents.Add(torch.gameObject);
+		GameObject little = Thing("LittleFish", 50, 0, 8, false, "LittleFish");
+		little.AddComponent<Rigidbody>().drag = 10;
+		LittleFish companion = little.AddComponent<LittleFish>();
+		companion.spriteFish = little.AddComponent<tk2dSprite>();
+		companion.animatorFish = little.AddComponent<tk2dSpriteAnimator>();
+		companion.spriteBubble = Sprite<tk2dSprite>(little, "Bubble");
+		companion.ExternalEvents.Add(torch.gameObject);
+		Conch conch = Thing("Conch", 150, -60, 20, true).AddComponent<Conch>();
+		conch.gameObject.AddComponent<tk2dSprite>();
+		conch.spriteProtection = Sprite<tk2dSprite>(conch.gameObject, "Protection");
+
+		Watercourse current = Thing("Watercourse", 500, 0, 60, true).AddComponent<Watercourse>();
+		current.Direction = new Vector2(30, 0);
+		current.Particle = Make("Bubbles", current.gameObject);
+		current.IsActive = true;
+		Thing("Rock", 500, 40, 5, false, "CourseAffect").AddComponent<Rigidbody>().drag = 1;
+		Toggle toggle = Thing("Toggle", 250, 60, 20, true).AddComponent<Toggle>();
+		toggle.Door = Door("Door", 350, 0, true);
+		toggle.Switch = Make("Switch", toggle.gameObject, 3.13f, 3.46f);
+		toggle.ExternalEvents.Add(current.gameObject);
+		Make("ToggleManager").AddComponent<ToggleManager>().listToggle.Add(toggle);
+
+		Thing("Lanza", 650, 60, 10, false).AddComponent<Lanza>();
+		Thing("Spike", 650, -60, 10, false).AddComponent<Spike>();
+		Path("BombPath", new Vector3(750, 100, 0), new Vector3(750, -100, 0));
+		MovementBomb bomb = Thing("MovementBomb", 750, 100, 10, false).AddComponent<MovementBomb>();
+		bomb.gameObject.AddComponent<tk2dSprite>();
+		bomb.PathName = "BombPath";
+		bomb.TimeToComplete = 4;
+		ProximityBomb fuse = Make("ProximityBomb", null, 900, 80).AddComponent<ProximityBomb>();
+		fuse.gameObject.AddComponent<tk2dSprite>();
+		fuse.Range = 60;
+		fuse.TimeExploit = 3;
+		ProximityMine mine = Thing("ProximityMine", 900, -80, 8, false).AddComponent<ProximityMine>();
+		mine.Range = 40;
+		Path("GloboPath", new Vector3(1050, 100, 0), new Vector3(1050, -100, 0), new Vector3(1050, 100, 0));
+		PezGlobo globe = Thing("PezGlobo", 1050, 100, 15, true).AddComponent<PezGlobo>();
+		globe.spriteFish = globe.gameObject.AddComponent<tk2dSprite>();
+		globe.animatorFish = globe.gameObject.AddComponent<tk2dSpriteAnimator>();
+		globe.PathName = "GloboPath";
+		globe.TimeToComplete = 6;
+		Ostra ostra = Thing("Ostra", 1150, -60, 20, true).AddComponent<Ostra>();
+		ostra.animator = ostra.gameObject.AddComponent<tk2dSpriteAnimator>();
+		ostra.TimeToClose = 2;
+		GameObject turret = Thing("Turret", 1250, 150, 15, false);
+		turret.AddComponent<tk2dSprite>();
+		turret.AddComponent<tk2dSpriteAnimator>();
+		EnemyShoot shoot = turret.AddComponent<EnemyShoot>();
+		shoot.ActivateByRango = true;
+		shoot.Range = 150;
+		shoot.ShootPos = Make("ShootPos", turret, 30, 0);
+		Door("DoorBlack", 1450, -60, false);
+		GameObject ugly = Make("UglyFish", null, 1450, -160);
+		ugly.tag = "UglyEnemy";
+		ugly.AddComponent<CapsuleCollider>().radius = 12;
+		ugly.AddComponent<Rigidbody>().drag = 2;
+		ugly.AddComponent<tk2dSprite>();
+		ugly.AddComponent<tk2dSpriteAnimator>();
+		UglyFish enemy = ugly.AddComponent<UglyFish>();
+		enemy.ActivateByRango = true;
+		enemy.Range = 150;
+		End end = Thing("End", 1600, 0, 20, true).AddComponent<End>();
+		end.gameObject.AddComponent<tk2dSpriteAnimator>();
+		end.CenterDoor = Make("CenterDoor", end.gameObject, 20, 0);
+		Make("EndPosition", null, 1600, 0).tag = "EndPosition";
+
+		LevelHud(toggle.gameObject);
+	}
+
+	static void LevelHud(GameObject toggles)
+	{
+		GameObject root = Make("UI Root");
+		root.AddComponent<UIRoot>();
+		GameObject hud = Make("HUD", root);
+		hud.tag = "UI";
+		GameplayHUDDirector director = hud.AddComponent<GameplayHUDDirector>();
+
+		GameObject input = Make("InputCollider", hud);
+		input.tag = "InputCollider";
+		JoystickCircle joystick = input.AddComponent<JoystickCircle>();
+		joystick.guiThumbArea = Sprite<GUITexture>(input, "ThumbArea");
+		joystick.guiThumbArea.pixelInset = new Rect(0, 0, 100, 100);
+		joystick.guiThumbFinger = Sprite<GUITexture>(input, "ThumbFinger");
+		joystick.guiThumbFinger.pixelInset = new Rect(0, 0, 40, 40);
+		input.AddComponent<InputManager>();
+
+		MainPlayPanel play = Make("MainPlayPanel", hud).AddComponent<MainPlayPanel>();
+		play.LabelStars = Text("LabelStars", play.gameObject);
+		play.LabelPlacton = Text("LabelPlacton", play.gameObject);
+		play.ButtonOpen = Button("ButtonPause", play.gameObject, -1, play.gameObject, "OnPause");
+		Button("ButtonAction", play.gameObject, -1, hud, "OnPlayerAction");
+		Button("ButtonToggle", play.gameObject, -1, GameObject.Find("ToggleManager"), "ToggleClick");
+		GameObject lantern = Make("LightSlider", play.gameObject);
+		lantern.AddComponent<UISlider>();
+		lantern.AddComponent<LightSlider>().LabelBateries = Text("LabelLightBatteries", lantern);
+		Button("ButtonUseBattery", play.gameObject, -1, lantern, "OnUseBatery");
+
+		PausePanel pause = Panel<PausePanel>("PausePanel", hud, false);
+		director.PausePanel = pause.gameObject;
+		Label("LabelPaused", pause.gameObject, 14);
+		Button("ButtonContinue", pause.gameObject, 15, pause.gameObject, "OnContinue");
+		Button("ButtonRetry", pause.gameObject, 16, pause.gameObject, "OnRetry");
+		Button("ButtonExit", pause.gameObject, 17, pause.gameObject, "OnExit");
+		pause.SpriteMusic = Button("ButtonMusic", pause.gameObject, -1, pause.gameObject, "OnChangeMusic").GetComponent<UISprite>();
+		pause.SpriteSound = Button("ButtonSound", pause.gameObject, -1, pause.gameObject, "OnChangeSound").GetComponent<UISprite>();
+
+		director.GameOverPanel = Panel<GameOverPanel>("GameOverPanel", hud, false).gameObject;
+		Label("LabelGameOver", director.GameOverPanel, 18);
+		Button("ButtonRetryGameOver", director.GameOverPanel, 16, director.GameOverPanel, "OnRetry");
+		Button("ButtonExitGameOver", director.GameOverPanel, 17, director.GameOverPanel, "OnExit");
+
+		LevelEndPanel end = director.EndedPanel = Panel<LevelEndPanel>("LevelEndPanel", hud, false);
+		Label("LabelCompleted", end.gameObject, 19);
+		end.LabelPlacton = Text("LabelPlactonEnd", end.gameObject);
+		end.LabelFishes = Text("LabelFishesEnd", end.gameObject);
+		end.YourScore = Make("YourScore", end.gameObject);
+		end.LabelScore = Text("LabelScoreEnd", end.YourScore);
+		Button("ButtonNext", end.gameObject, 23, end.gameObject, "OnContinue");
+		end.ButtonRepeat = Button("ButtonRepeat", end.gameObject, 24, end.gameObject, "OnRepeat");
+		end.ButtonMenu = Button("ButtonMenu", end.gameObject, 25, end.gameObject, "OnMenu");
+
+		director.TutorialPanel = Panel<PanelTutorial>("TutorialPanel", hud, false).gameObject;
+		director.TutorialPanel.AddComponent<PanelTutorialGame>();
+		Label("LabelTutorial", director.TutorialPanel, 26);
+		Button("ButtonCloseTutorial", director.TutorialPanel, -1, director.TutorialPanel, "ClosePanel");
 	}
 }

@@ -28,6 +28,7 @@ public class LevelEndPanel : PanelLevelManager {
 		// throw.
 		string numLevel = Application.loadedLevelName.Replace("Level_", string.Empty);
 		int num = int.Parse(numLevel) + 1;
+		gameManager.CurrentLevel = gameManager.listLevels[num - 1];
 		gameManager.SceneToLoad = "Level_" + (num);
 		CameraFade.StartAlphaFade(Color.black, false, 0.3f, 0 ,() => { Application.LoadLevel("LoadScene"); });
 	}

@@ -309,7 +309,7 @@ public class UglyFish : MonoBehaviour {
 
 
 
-  		if(!isReturnPath)
+  		if(!isReturnPath && following)
   		{
   			timeSavePath += Time.deltaTime;
   			totalTimeSavePath += Time.deltaTime;

@@ -74,6 +74,22 @@ public sealed class Play
 		return new Play(saved, "frames 30", "click ButtonPlay", "frames 40");
 	}
 
+	/// <summary>Started, gone to the map and into Level_1 through its panel's Play.</summary>
+	public static Play Level(Action saved = null)
+	{
+		return Map(saved).Do("click Level1", "frames 20", "click ButtonPlayLevel", "frames 40");
+	}
+
+	public static PlayerManager Player { get { return Game.GameplayDirector.PlayerManager; } }
+
+	/// <summary>Puts a thing of the level at x, y, at rest.</summary>
+	public static void Place(Component thing, float x, float y)
+	{
+		thing.transform.position = new Vector3(x, y, 0);
+		if (thing.GetComponent<Rigidbody>() != null)
+			thing.GetComponent<Rigidbody>().velocity = Vector3.zero;
+	}
+
 	public static T Get<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();

@@ -7,9 +7,9 @@ public class MapTests
 	static void Progress()
 	{
 		PlayerPrefs.SetInt("Level_Passed_1", 1);
-		PlayerPrefs.SetInt("Level_BestScore_1", 20);
+		PlayerPrefs.SetInt("Level_BestScore_1", 30);
 		PlayerPrefs.SetInt("Level_Passed_2", 1);
-		PlayerPrefs.SetInt("Level_BestScore_2", 10);
+		PlayerPrefs.SetInt("Level_BestScore_2", 20);
 	}
 
 	static LevelMenu Level(int n) { return Play.Get<LevelMenu>("Level" + n); }
@@ -67,7 +67,7 @@ public class MapTests
 		LevelSelectPanel panel = Play.Game.SelectLevelDirector.LevelPanel;
 		Assert.True(panel.gameObject.activeSelf);
 		Assert.Contains("[sound] OpenPanel", play.Log);
-		Assert.Equal("20", panel.LabelScore.text);
+		Assert.Equal("30", panel.LabelScore.text);
 		Assert.Equal(1f, panel.GetComponent<UIPanel>().alpha);
 		Assert.False(panel.YourScore.activeSelf);
 		Assert.False(panel.PanelScoresFacebook.gameObject.activeSelf);

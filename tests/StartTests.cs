@@ -47,9 +47,9 @@ public class StartTests
 		if (Fresh.Elsewhere(this)) return;
 		Play play = new Play();
 		PlayerPrefs.SetInt("NumBateries", 3);
-		PlayerPrefs.SetInt("Level_BestScore_1", 20);
+		PlayerPrefs.SetInt("Level_BestScore_1", 30);
 		PlayerPrefs.SetInt("Level_Passed_1", 1);
-		PlayerPrefs.SetInt("Level_BestScore_2", 10);
+		PlayerPrefs.SetInt("Level_BestScore_2", 20);
 		Play.Game.LoadingData();
 		Assert.Equal(3, Play.Game.NumBateries);
 		Assert.Equal(new[] { 3, 2, 0 }, Play.Game.listLevels.GetRange(0, 3).ConvertAll(l => l.starsGet));
