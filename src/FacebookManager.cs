@@ -41,9 +41,15 @@ public static class FacebookManager
 		FB.Init(OnInitComplete);
 	}
 
+	/// <summary>
+	/// A session kept from an earlier run is logged in already: the player and friends load then.
+	/// </summary>
 	private static void OnInitComplete()
 	{
-		IsInitOk = true;
+		if(FB.IsLoggedIn)
+			FB.API("/me", Facebook.HttpMethod.GET, OnUser);
+		else
+			IsInitOk = true;
 	}
 
 	public static void Login()

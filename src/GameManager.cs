@@ -284,7 +284,7 @@ public class GameManager : MonoBehaviour
             {
                 Debug.Log("There was an error posting the high score: " + hs_post.error + " | ");
             }
-            if (hs_post.isDone)
+            if (hs_post.isDone && hs_post.error == null)
             {
                 BateriasNoActualizadas -= tempBat;
                 PlayerPrefs.SetInt("BateriasNoActualizadas", BateriasNoActualizadas);

@@ -147,7 +147,7 @@ public class MainMenuManager : MonoBehaviour
 					List<object> scores = new List<object>();
 					object scoresh;
 					
-					if (responseObject.TryGetValue ("highscores", out scoresh)) {	
+					if (responseObject != null && responseObject.TryGetValue ("highscores", out scoresh)) {	
 						scores = (List<object>) scoresh;
 						foreach (object s in scores) {	
 							
@@ -161,6 +161,7 @@ public class MainMenuManager : MonoBehaviour
 								level = gameManager.listLevels[num_level-1];
 								level.IsPassed = true;
 								level.IsActive = isActive;
+								gameManager.listLevels[num_level-1] = level;
 								StartCoroutine(gameManager.SubmitLevel(level.numLevel, level.numFishesGet, level.numBestPoints));
 								num_level++;
 							}
@@ -241,7 +242,7 @@ public class MainMenuManager : MonoBehaviour
 					Dictionary<string,object> responseObject = Json.Deserialize(hs_get.text) as Dictionary<string, object>;
 					var bats = 0;
 					object res;
-					if (responseObject.TryGetValue (field, out res)) {	
+					if (responseObject != null && responseObject.TryGetValue (field, out res)) {	
 						bats = int.Parse((string)res);
 						// Server count plus batteries not yet synced. For example, 5 plus 2 gives
 						// 7.

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (a sign-in service): login always succeeds as the account in
-// facebook_account.json beside this assembly, a user with friends. FB.API answers the account,
-// its friends and blank pictures; FB.AppRequest sends to every friend. Answers come on a later
-// frame. Facebook.MiniJSON hands on to System.Text.Json.
+// facebook_account.json beside this assembly, a user with friends, and the session is kept in the
+// save folder, so a later run starts logged in. FB.API answers the account, its friends and blank
+// pictures; FB.AppRequest sends to every friend. Answers come on a later frame. Facebook.MiniJSON
+// hands on to System.Text.Json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -93,11 +94,18 @@ public static class FB
 		Engine.NextFrame(() => { if (callback != null) callback(result); });
 	}
 
+	static string Session { get { return Path.Combine(Application.persistentDataPath, "facebook_session"); } }
+
 	public static void Init(InitDelegate onInitComplete)
 	{
 		Engine.NextFrame(() =>
 		{
 			IsInitialized = true;
+			if (File.Exists(Session))
+			{
+				IsLoggedIn = true;
+				UserId = File.ReadAllText(Session);
+			}
 			onInitComplete();
 		});
 	}
@@ -109,6 +117,7 @@ public static class FB
 		{
 			IsLoggedIn = true;
 			UserId = id;
+			File.WriteAllText(Session, id);
 			Engine.Log("[fb] logged in as " + Account.GetProperty("name").GetString());
 		});
 		Answer(callback, new FBResult { Text = "{\"is_logged_in\":true,\"user_id\":\"" + id + "\"}" });

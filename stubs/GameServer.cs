@@ -1,15 +1,18 @@
 // Stand-in for the game's own score server (a game server), in memory, behind WWW: the five
-// services/*.php calls. Users, their best rows per level and their batteries.
+// services/*.php calls. Users, their best rows per level and their batteries; it starts with the
+// rows of game_server.json beside this assembly (the friends' scores).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using System.Text.Json;
 using UnityEngine;
 
 public static class GameServer
 {
 	const int StartBatteries = 10;
 	static readonly HashSet<string> users = new HashSet<string>();
-	static readonly Dictionary<string, SortedDictionary<int, int[]>> rows = new Dictionary<string, SortedDictionary<int, int[]>>();
+	static readonly Dictionary<string, SortedDictionary<int, int[]>> rows = Load();
 	static readonly Dictionary<string, int> batteries = new Dictionary<string, int>();
 
 	/// <summary>While false the server cannot be reached.</summary>
@@ -70,6 +73,19 @@ public static class GameServer
 		if (service.EndsWith("getbatteries.php"))
 			return "{\"" + q.GetValueOrDefault("field", "batteries") + "\":\"" + Batteries(user) + "\"}";
 		return Fail(out error, "404 Not Found");
+	}
+
+	static Dictionary<string, SortedDictionary<int, int[]>> Load()
+	{
+		Dictionary<string, SortedDictionary<int, int[]>> saved = new Dictionary<string, SortedDictionary<int, int[]>>();
+		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "game_server.json"))))
+			foreach (JsonProperty user in doc.RootElement.EnumerateObject())
+			{
+				saved[user.Name] = new SortedDictionary<int, int[]>();
+				foreach (JsonElement row in user.Value.EnumerateArray())
+					saved[user.Name][row.GetProperty("Level").GetInt32()] = new[] { row.GetProperty("Fishes").GetInt32(), row.GetProperty("Best_Score").GetInt32() };
+			}
+		return saved;
 	}
 
 	static int Batteries(string user)
