@@ -13,7 +13,6 @@ public class Singletone<T> where T : new()
 
 public class CEvent
 {
-	public string name;
 	public object data;
 }
 
@@ -60,7 +59,7 @@ public class AndroidInAppPurchaseManager
 		{
 			if (listeners.ContainsKey(eventName))
 				foreach (Action<CEvent> handler in listeners[eventName].ToArray())
-					handler(new CEvent { name = eventName, data = result });
+					handler(new CEvent { data = result });
 		});
 	}
 

@@ -75,7 +75,6 @@ public static class FB
 {
 	static JsonElement account;
 
-	public static bool IsInitialized { get; private set; }
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; }
 
@@ -100,7 +99,6 @@ public static class FB
 	{
 		Engine.NextFrame(() =>
 		{
-			IsInitialized = true;
 			if (File.Exists(Session))
 			{
 				IsLoggedIn = true;

@@ -8,7 +8,7 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeInExpo, easeOutExpo, easeInOutExpo }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, loop }
 
 	string kind;
 	Vector3[] path;
@@ -79,12 +79,8 @@ public class iTween : MonoBehaviour
 		Value = PointOnPath(path, percent);
 		if (percent < 1f)
 			return;
-		if (loopType != LoopType.none)
-		{
+		if (loopType == LoopType.loop)
 			elapsed = 0f;
-			if (loopType == LoopType.pingPong)
-				System.Array.Reverse(path);
-		}
 		else
 		{
 			Destroy(this);

@@ -50,15 +50,15 @@ public class FacebookTests
 		Assert.Contains("[fb] logged in as Marina", play.Log);
 		Assert.False(connecting.activeSelf);
 		Assert.False(Play.Get<MainMenuManager>("MainPanel").ButtonFacebook.activeSelf);
-		Assert.Equal(30, PlayerPrefs.GetInt("Level_BestScore_1"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Level_NumFishesGet_1"));
+		Assert.Equal(30, PlayerPrefs.GetInt("Level_BestScore_1", 0));
+		Assert.Equal(1, PlayerPrefs.GetInt("Level_NumFishesGet_1", 0));
 		Assert.True(Play.Game.listLevels[1].IsPassed);
 		Assert.True(Play.Game.listLevels[3].IsActive);
 		Assert.False(Play.Game.listLevels[4].IsActive);
 		Assert.Equal("{\"highscores\":[{\"Level\":\"1\",\"Fishes\":\"1\",\"Best_Score\":\"30\"},{\"Level\":\"2\",\"Fishes\":\"0\",\"Best_Score\":\"5\"},{\"Level\":\"3\",\"Fishes\":\"1\",\"Best_Score\":\"20\"}]}", Server("gethighscores", Me));
 		Assert.Equal(17, Play.Game.NumBateries);
 		Assert.Equal("{\"batteries_android\":\"17\"}", Server("getbatteries", Me + "&field=batteries_android"));
-		Assert.Equal(0, PlayerPrefs.GetInt("BateriasNoActualizadas"));
+		Assert.Equal(0, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 		Assert.DoesNotContain("[exception]", play.Log);
 	}
 
@@ -71,7 +71,7 @@ public class FacebookTests
 		Assert.False(Play.Game.MainMenuDirector.ConnectingFacebookPanel.activeSelf);
 		Assert.False(Play.Game.IsLoadScoreUsers);
 		Assert.Equal(10, Play.Game.NumBateries);
-		Assert.Equal(2, PlayerPrefs.GetInt("BateriasNoActualizadas"));
+		Assert.Equal(2, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 		Assert.DoesNotContain("[exception]", play.Log);
 	}
 
@@ -109,7 +109,7 @@ public class FacebookTests
 		if (Fresh.Elsewhere(this)) return;
 		LoggedIn(() => PlayerPrefs.SetInt("TotalPlacton", 1000), "click ButtonPlay", "frames 40", "click ButtonStore", "frames 20", "click ButtonBat1", "frames 20");
 		Assert.Equal("{\"batteries_android\":\"15\"}", Server("getbatteries", Me + "&field=batteries_android"));
-		Assert.Equal(0, PlayerPrefs.GetInt("BateriasNoActualizadas"));
+		Assert.Equal(0, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 	}
 
 	[Fact]
@@ -119,7 +119,7 @@ public class FacebookTests
 		Play play = LoggedIn(null, "click ButtonPlay", "frames 40");
 		GameServer.Online = false;
 		play.Do("click ButtonUseBattery", "frames 3");
-		Assert.Equal(-1, PlayerPrefs.GetInt("BateriasNoActualizadas"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 	}
 
 	[Fact]

@@ -252,10 +252,10 @@ public class PlayTests
 		Assert.Equal(PlayerState.EnterDoor, Play.Player.State);
 		Assert.Equal("DoorEnd", Play.Get<tk2dSpriteAnimator>("End").CurrentClip);
 		Assert.Equal(new[] { "20", "1", "20" }, new[] { Play.Get<UILabel>("LabelPlactonEnd").text, Play.Get<UILabel>("LabelFishesEnd").text, Play.Get<UILabel>("LabelScoreEnd").text });
-		Assert.Equal(20, PlayerPrefs.GetInt("Level_BestScore_1"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Level_NumFishesGet_1"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Level_Passed_1"));
-		Assert.Equal(20, PlayerPrefs.GetInt("TotalPlacton"));
+		Assert.Equal(20, PlayerPrefs.GetInt("Level_BestScore_1", 0));
+		Assert.Equal(1, PlayerPrefs.GetInt("Level_NumFishesGet_1", 0));
+		Assert.Equal(1, PlayerPrefs.GetInt("Level_Passed_1", 0));
+		Assert.Equal(20, PlayerPrefs.GetInt("TotalPlacton", 0));
 		Assert.Equal(2, Play.Game.listLevels[0].starsGet);
 		Assert.Equal(2, Play.Game.TotalStars);
 		Assert.True(Play.Game.listLevels[1].IsActive);
@@ -280,8 +280,8 @@ public class PlayTests
 		Play.Place(Play.Player, 1600, 0);
 		play.Do("frames 2");
 		Assert.Equal("0", Play.Get<UILabel>("LabelScoreEnd").text);
-		Assert.Equal(30, PlayerPrefs.GetInt("Level_BestScore_1"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Level_NumFishesGet_1"));
+		Assert.Equal(30, PlayerPrefs.GetInt("Level_BestScore_1", 0));
+		Assert.Equal(1, PlayerPrefs.GetInt("Level_NumFishesGet_1", 0));
 		Assert.True(Play.Game.CurrentLevel.IsPassed);
 		Assert.Equal(3, Play.Game.TotalStars);
 		play.Do("click ButtonRepeat", "frames 1");
@@ -309,7 +309,7 @@ public class PlayTests
 		Run.PlactonRecolected = 10;
 		Play.Place(Play.Player, 1600, 0);
 		play.Do("frames 2");
-		Assert.Equal(1, PlayerPrefs.GetInt("Level_Passed_3"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Level_Passed_3", 0));
 		Assert.Equal(GiftizBinding.GiftizButtonState.Badge, GiftizBinding.giftizButtonState);
 	}
 }

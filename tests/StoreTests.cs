@@ -31,8 +31,8 @@ public class StoreTests
 		if (Fresh.Elsewhere(this)) return;
 		Play play = OpenStore(() => PlayerPrefs.SetInt("TotalPlacton", 2500)).Do("click ButtonBat2");
 		Assert.Equal(22, Play.Game.NumBateries);
-		Assert.Equal(500, PlayerPrefs.GetInt("TotalPlacton"));
-		Assert.Equal(12, PlayerPrefs.GetInt("BateriasNoActualizadas"));
+		Assert.Equal(500, PlayerPrefs.GetInt("TotalPlacton", 0));
+		Assert.Equal(12, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 		Assert.Equal("22", Play.Get<UILabel>("LabelBatteries").text);
 		Assert.Contains("[popup] Store: You got 12 batteries!", play.Log);
 		play.Do("frames 20", "click ButtonStore", "frames 20", "click ButtonBat1", "frames 20");
@@ -62,7 +62,7 @@ public class StoreTests
 		Play play = OpenStore().Do("click ButtonPlactons");
 		Singletone<AndroidInAppPurchaseManager>.instance.Pays = true;
 		play.Do("click ButtonItem3", "frames 3");
-		Assert.Equal(5000, PlayerPrefs.GetInt("TotalPlacton"));
+		Assert.Equal(5000, PlayerPrefs.GetInt("TotalPlacton", 0));
 		Assert.False(PlayerPrefsX.GetBool("EnableAds", true));
 		Assert.False(Play.Game.SelectLevelDirector.PanelRequest.activeSelf);
 		Assert.Contains("[ad] banner removed\n[fb] COMPRA REALIZADA OK\n[popup] Store: You got 5000 plankton, and no more ads!", play.Log);
@@ -76,7 +76,7 @@ public class StoreTests
 		Assert.Equal(11, Play.Game.NumBateries);
 		Assert.False(Play.Game.SelectLevelDirector.PanelRequest.activeSelf);
 		play.Do("click ButtonVideoAd", "frames 2");
-		Assert.Equal(12, PlayerPrefs.GetInt("NumBateries"));
+		Assert.Equal(12, PlayerPrefs.GetInt("NumBateries", 0));
 		Assert.Equal(2, Play.Game.BateriasNoActualizadas);
 		Assert.Contains("[popup] Store: You got 1 battery!", play.Log);
 	}
@@ -104,7 +104,7 @@ public class StoreTests
 		Assert.Matches("^00:(09|10)$", Store.LabelNextBattery.text);
 		Play.Game.lastTimeBattery = Play.Now - 600;
 		play.Do("frames 1");
-		Assert.Equal(1, PlayerPrefs.GetInt("NumBateries"));
+		Assert.Equal(1, PlayerPrefs.GetInt("NumBateries", 0));
 		Assert.Equal(1, Play.Game.BateriasNoActualizadas);
 		Assert.Equal("1", Play.Get<UILabel>("LabelBatteries").text);
 		Assert.Equal("1", Play.Get<UILabel>("LabelBatteriesStore").text);
@@ -123,7 +123,7 @@ public class StoreTests
 		Assert.Equal(0, Play.Game.NumBateries);
 		Assert.Equal(100f, PlayerPrefs.GetFloat("LightPercent"));
 		Assert.InRange(PlayerPrefs.GetFloat("LastTimeBattery"), Play.Now - 2, Play.Now);
-		Assert.Equal(-1, PlayerPrefs.GetInt("BateriasNoActualizadas"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 		play.Do("frames 1");
 		Assert.Equal("0", Play.Get<UILabel>("LabelLightBatteries").text);
 	}

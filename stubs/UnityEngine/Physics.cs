@@ -26,7 +26,7 @@ namespace UnityEngine
 		internal virtual float Radius { get { return 0f; } }
 
 		/// <summary>The rigidbody on this object or its nearest parent that has one.</summary>
-		public Rigidbody attachedRigidbody
+		internal Rigidbody attachedRigidbody
 		{
 			get
 			{
@@ -54,15 +54,12 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -102,7 +99,7 @@ namespace UnityEngine
 					continue;
 				float t = -b - Mathf.Sqrt(disc);
 				if (t >= 0 && t <= maxDistance && t < hit.distance)
-					hit = new RaycastHit { collider = c, distance = t, point = origin + d * t };
+					hit = new RaycastHit { collider = c, distance = t };
 			}
 			return hit.collider != null;
 		}

@@ -102,7 +102,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material own;
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 

@@ -141,7 +141,7 @@ namespace UnityEngine
 					{
 						string[] f = line.Split('\t');
 						if (f.Length == 3)
-							values[f[0]] = f[1] == "i" ? int.Parse(f[2], CultureInfo.InvariantCulture) : f[1] == "f" ? float.Parse(f[2], CultureInfo.InvariantCulture) : (object)f[2];
+							values[f[0]] = f[1] == "i" ? (object)int.Parse(f[2], CultureInfo.InvariantCulture) : float.Parse(f[2], CultureInfo.InvariantCulture);
 					}
 				return values;
 			}
@@ -158,21 +158,17 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> pair in Values)
 			{
-				string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
+				string type = pair.Value is int ? "i" : "f";
 				lines.Add(pair.Key + "\t" + type + "\t" + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
 			}
 			File.WriteAllLines(FilePath, lines);
 		}
 
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void DeleteAll()
@@ -194,7 +190,7 @@ namespace UnityEngine
 	/// </summary>
 	public class WWW
 	{
-		public string url { get; private set; }
+		readonly string url;
 		public string text { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get; private set; }

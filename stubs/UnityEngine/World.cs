@@ -37,15 +37,10 @@ namespace UnityEngine
 
 		public static T Prefab<T>(string path) where T : Component { return Prefab(path).GetComponent<T>(); }
 
-		/// <summary>Runs code that creates objects, waking them only once it has ended.</summary>
-		public static void Build(Action build) { World.Build(build); }
-
 		/// <summary>Runs an action at the start of the next frame: how the stand-ins answer.</summary>
 		public static void NextFrame(Action action) { World.later.Add(action); }
 
 		public static void PressKey(string key) { Input.next.Add(key.ToLowerInvariant()); }
-
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static void Frame() { World.Frame(); }
 	}
@@ -430,13 +425,6 @@ namespace UnityEngine
 			if (c.wait is Coroutine)
 				return ((Coroutine)c.wait).done;
 			return true;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine c in coroutines.FindAll(c => c.owner == (object)owner))
-				c.done = true;
-			coroutines.RemoveAll(c => c.done);
 		}
 
 		static void StopCoroutines(GameObject go)
