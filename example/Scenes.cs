@@ -30,11 +30,12 @@ public static class Scenes
 		return go;
 	}
 
-	static void Camera()
+	static GameObject Camera()
 	{
 		GameObject camera = Make("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		return camera;
 	}
 
 	static UILabel Label(string name, GameObject parent, int text)
@@ -285,10 +286,7 @@ public static class Scenes
 	/// </summary>
 	static void LevelScene()
 	{
-		GameObject camera = Make("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		CameraFollow follow = camera.AddComponent<CameraFollow>();
+		CameraFollow follow = Camera().AddComponent<CameraFollow>();
 		follow.LeftBound = 0;
 		follow.RightBound = 1300;
 		follow.BottomBound = -100;
@@ -343,7 +341,8 @@ public static class Scenes
 		toggle.Door = Door("Door", 350, 0, true);
 		toggle.Switch = Make("Switch", toggle.gameObject, 3.13f, 3.46f);
 		toggle.ExternalEvents.Add(current.gameObject);
-		Make("ToggleManager").AddComponent<ToggleManager>().listToggle.Add(toggle);
+		ToggleManager toggles = Make("ToggleManager").AddComponent<ToggleManager>();
+		toggles.listToggle.Add(toggle);
 
 		Thing("Lanza", 650, 60, 10, false).AddComponent<Lanza>();
 		Thing("Spike", 650, -60, 10, false).AddComponent<Spike>();
@@ -389,7 +388,7 @@ public static class Scenes
 		end.CenterDoor = Make("CenterDoor", end.gameObject, 20, 0);
 		Make("EndPosition", null, 1600, 0).tag = "EndPosition";
 
-		LevelHud(toggle.gameObject);
+		LevelHud(toggles.gameObject);
 	}
 
 	static void LevelHud(GameObject toggles)
@@ -414,7 +413,7 @@ public static class Scenes
 		play.LabelPlacton = Text("LabelPlacton", play.gameObject);
 		play.ButtonOpen = Button("ButtonPause", play.gameObject, -1, play.gameObject, "OnPause");
 		Button("ButtonAction", play.gameObject, -1, hud, "OnPlayerAction");
-		Button("ButtonToggle", play.gameObject, -1, GameObject.Find("ToggleManager"), "ToggleClick");
+		Button("ButtonToggle", play.gameObject, -1, toggles, "ToggleClick");
 		GameObject lantern = Make("LightSlider", play.gameObject);
 		lantern.AddComponent<UISlider>();
 		lantern.AddComponent<LightSlider>().LabelBateries = Text("LabelLightBatteries", lantern);

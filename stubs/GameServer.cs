@@ -47,7 +47,7 @@ public static class GameServer
 		if (service.EndsWith("savehighscores.php"))
 		{
 			int level, fishes, best;
-			if (!q.ContainsKey("level") || !int.TryParse(q["level"], out level) || !int.TryParse(q.GetValueOrDefault("fishes"), out fishes) || !int.TryParse(q.GetValueOrDefault("best_score"), out best))
+			if (!int.TryParse(q.GetValueOrDefault("level"), out level) || !int.TryParse(q.GetValueOrDefault("fishes"), out fishes) || !int.TryParse(q.GetValueOrDefault("best_score"), out best))
 				return Fail(out error, "400 Bad Request");
 			users.Add(user);
 			if (!rows.ContainsKey(user))

@@ -124,13 +124,14 @@ namespace UnityEngine
 				body.velocity *= Mathf.Max(0f, 1f - body.drag * dt);
 			}
 			List<Collider> colliders = Colliders();
+			List<Rigidbody> bodies = colliders.ConvertAll(c => c.attachedRigidbody);
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			List<Action> messages = new List<Action>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
 					if ((ra == null && rb == null) || ra == rb || ignored.Contains(pair)
 						|| Vector3.Distance(a.transform.position, b.transform.position) > a.Radius + b.Radius)
