@@ -28,6 +28,9 @@ public static class Program
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0)
 			return;
+		// As in the engine's frame, input comes after the Start of every behaviour that became active.
+		if (w[0] == "click" || w[0] == "send" || w[0] == "finger" || w[0] == "tap")
+			Engine.StartPending();
 		GameObject target = w.Length > 1 ? GameObject.Find(w[1]) : null;
 		switch (w[0])
 		{

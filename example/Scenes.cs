@@ -188,6 +188,7 @@ public static class Scenes
 		director.SelectLevelPanel = Panel<SelectLevelPanel>("SelectLevelPanel", root, true);
 		GameObject hud = director.SelectLevelPanel.gameObject;
 		director.SelectLevelPanel.LabelBatteries = Text("LabelBatteries", hud);
+		director.SelectLevelPanel.LabelBatteries.gameObject.AddComponent<LabelBatteries>();
 		GameObject lantern = Make("LightSlider", hud);
 		lantern.AddComponent<UISlider>();
 		lantern.AddComponent<LightSlider>().LabelBateries = Text("LabelLightBatteries", lantern);
@@ -319,7 +320,7 @@ public static class Scenes
 		Thing("Toxic", -150, 60, 8, true).AddComponent<ItemToxic>();
 		Torch torch = Make("Torch", null, -50, 120).AddComponent<Torch>();
 		torch.ParticleFire = Make("Fire", torch.gameObject);
-		torch.TorchLight = Sprite<Light>(torch.gameObject, "TorchLight");
+		torch.TorchLight = Sprite<Light>(torch.ParticleFire, "TorchLight");
 		Thing("Star", -50, 0, 8, true).AddComponent<Star>().ExternalEvents.Add(torch.gameObject);
 		GameObject little = Thing("LittleFish", 50, 0, 8, false, "LittleFish");
 		little.AddComponent<Rigidbody>().drag = 10;

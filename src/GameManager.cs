@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
                 lastPlusTenMinutes = lastPlusTenMinutes - 86400;
             }
             float playTimePass = (System.DateTime.Now.Hour * 3600) + (System.DateTime.Now.Minute * 60) + (System.DateTime.Now.Second);
-            if ((playTimePass > lastTimeBattery && playTimePass >= lastPlusTenMinutes) || (playTimePass < lastTimeBattery && playTimePass >= lastPlusTenMinutes))
+            if ((playTimePass > lastTimeBattery && lastPlusTenMinutes > lastTimeBattery && playTimePass >= lastPlusTenMinutes) || (playTimePass < lastTimeBattery && playTimePass >= lastPlusTenMinutes))
             {
                 NumBateries++;
                 PlayerPrefs.SetInt("NumBateries", NumBateries);

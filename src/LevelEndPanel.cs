@@ -28,6 +28,12 @@ public class LevelEndPanel : PanelLevelManager {
 		// throw.
 		string numLevel = Application.loadedLevelName.Replace("Level_", string.Empty);
 		int num = int.Parse(numLevel) + 1;
+		if(num > gameManager.listLevels.Count)
+		{
+			// After the last level there is no next one: back to the map.
+			OnMenu();
+			return;
+		}
 		gameManager.CurrentLevel = gameManager.listLevels[num - 1];
 		gameManager.SceneToLoad = "Level_" + (num);
 		CameraFade.StartAlphaFade(Color.black, false, 0.3f, 0 ,() => { Application.LoadLevel("LoadScene"); });

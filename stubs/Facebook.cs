@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK (a sign-in service): login always succeeds as the account in
 // facebook_account.json beside this assembly, a user with friends, and the session is kept in the
 // save folder, so a later run starts logged in. FB.API answers the account, its friends and blank
-// pictures; FB.AppRequest sends to every friend. Answers come on a later frame. Facebook.MiniJSON
-// hands on to System.Text.Json.
+// pictures; FB.AppRequest sends to every friend while logged in. Answers come on a later frame.
+// Facebook.MiniJSON hands on to System.Text.Json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -146,9 +146,15 @@ public static class FB
 		Answer(callback, result);
 	}
 
-	/// <summary>Sends the request to every friend of the account.</summary>
+	/// <summary>Sends the request to every friend of the account; logged out, to no one.</summary>
 	public static void AppRequest(string message, string[] to = null, string filters = "", string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
 	{
+		if (!IsLoggedIn)
+		{
+			Engine.Log("[fb] request not sent: not logged in");
+			Answer(callback, new FBResult { Text = "{\"cancelled\":true}", Error = "Not logged in" });
+			return;
+		}
 		List<string> ids = new List<string>();
 		foreach (JsonElement friend in Account.GetProperty("friends").EnumerateArray())
 			ids.Add(friend.GetProperty("id").GetString());

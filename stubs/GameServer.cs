@@ -1,6 +1,7 @@
-// Stand-in for the game's own score server (a game server), in memory, behind WWW: the five
-// services/*.php calls. Users, their best rows per level and their batteries; it starts with the
-// rows of game_server.json beside this assembly (the friends' scores).
+// Stand-in for the game's own score server (a game server) behind WWW: the five services/*.php
+// calls. Users, their best rows per level and their batteries, kept in game_server.json in the save
+// folder; while that file is not there yet, it starts with game_server.json beside this assembly
+// (the friends' scores).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,9 +12,21 @@ using UnityEngine;
 public static class GameServer
 {
 	const int StartBatteries = 10;
-	static readonly HashSet<string> users = new HashSet<string>();
-	static readonly Dictionary<string, SortedDictionary<int, int[]>> rows = Load();
-	static readonly Dictionary<string, int> batteries = new Dictionary<string, int>();
+	static readonly Kept kept = Load();
+
+	/// <summary>What the server keeps.</summary>
+	class Kept
+	{
+		public HashSet<string> Users { get; set; }
+		public Dictionary<string, SortedDictionary<int, Row>> Rows { get; set; }
+		public Dictionary<string, int> Batteries { get; set; }
+	}
+
+	class Row
+	{
+		public int Fishes { get; set; }
+		public int Best_Score { get; set; }
+	}
 
 	/// <summary>While false the server cannot be reached.</summary>
 	public static bool Online = true;
@@ -41,7 +54,8 @@ public static class GameServer
 		int n;
 		if (service.EndsWith("saveuser.php"))
 		{
-			users.Add(user);
+			kept.Users.Add(user);
+			Save();
 			return "OK";
 		}
 		if (service.EndsWith("savehighscores.php"))
@@ -49,25 +63,27 @@ public static class GameServer
 			int level, fishes, best;
 			if (!int.TryParse(q.GetValueOrDefault("level"), out level) || !int.TryParse(q.GetValueOrDefault("fishes"), out fishes) || !int.TryParse(q.GetValueOrDefault("best_score"), out best))
 				return Fail(out error, "400 Bad Request");
-			users.Add(user);
-			if (!rows.ContainsKey(user))
-				rows[user] = new SortedDictionary<int, int[]>();
-			rows[user][level] = new[] { fishes, best };
+			kept.Users.Add(user);
+			if (!kept.Rows.ContainsKey(user))
+				kept.Rows[user] = new SortedDictionary<int, Row>();
+			kept.Rows[user][level] = new Row { Fishes = fishes, Best_Score = best };
+			Save();
 			return "OK";
 		}
 		if (service.EndsWith("savebatteries.php"))
 		{
 			if (!int.TryParse(q.GetValueOrDefault("batteries"), out n))
 				return Fail(out error, "400 Bad Request");
-			batteries[user] = Batteries(user) + n;
-			return batteries[user].ToString();
+			kept.Batteries[user] = Batteries(user) + n;
+			Save();
+			return kept.Batteries[user].ToString();
 		}
 		if (service.EndsWith("gethighscores.php"))
 		{
 			StringBuilder json = new StringBuilder("{\"highscores\":[");
-			if (rows.ContainsKey(user))
-				foreach (KeyValuePair<int, int[]> row in rows[user])
-					json.Append(json[json.Length - 1] == '[' ? "" : ",").AppendFormat("{{\"Level\":\"{0}\",\"Fishes\":\"{1}\",\"Best_Score\":\"{2}\"}}", row.Key, row.Value[0], row.Value[1]);
+			if (kept.Rows.ContainsKey(user))
+				foreach (KeyValuePair<int, Row> row in kept.Rows[user])
+					json.Append(json[json.Length - 1] == '[' ? "" : ",").AppendFormat("{{\"Level\":\"{0}\",\"Fishes\":\"{1}\",\"Best_Score\":\"{2}\"}}", row.Key, row.Value.Fishes, row.Value.Best_Score);
 			return json.Append("]}").ToString();
 		}
 		if (service.EndsWith("getbatteries.php"))
@@ -75,23 +91,23 @@ public static class GameServer
 		return Fail(out error, "404 Not Found");
 	}
 
-	static Dictionary<string, SortedDictionary<int, int[]>> Load()
+	static string SavedFile { get { return Path.Combine(Application.persistentDataPath, "game_server.json"); } }
+
+	static Kept Load()
 	{
-		Dictionary<string, SortedDictionary<int, int[]>> saved = new Dictionary<string, SortedDictionary<int, int[]>>();
-		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "game_server.json"))))
-			foreach (JsonProperty user in doc.RootElement.EnumerateObject())
-			{
-				saved[user.Name] = new SortedDictionary<int, int[]>();
-				foreach (JsonElement row in user.Value.EnumerateArray())
-					saved[user.Name][row.GetProperty("Level").GetInt32()] = new[] { row.GetProperty("Fishes").GetInt32(), row.GetProperty("Best_Score").GetInt32() };
-			}
-		return saved;
+		string file = File.Exists(SavedFile) ? SavedFile : Path.Combine(AppContext.BaseDirectory, "game_server.json");
+		return JsonSerializer.Deserialize<Kept>(File.ReadAllText(file));
+	}
+
+	static void Save()
+	{
+		File.WriteAllText(SavedFile, JsonSerializer.Serialize(kept));
 	}
 
 	static int Batteries(string user)
 	{
 		int n;
-		return batteries.TryGetValue(user, out n) ? n : StartBatteries;
+		return kept.Batteries.TryGetValue(user, out n) ? n : StartBatteries;
 	}
 
 	static string Fail(out string error, string message)

@@ -33,11 +33,11 @@ public class FacebookTests
 	public void LoginShowsConnectingThenMergesTheServersScoresAndBatteries()
 	{
 		if (Fresh.Elsewhere(this)) return;
-		Server("savehighscores", Me + "&level=1&fishes=1&best_score=30");
-		Server("savehighscores", Me + "&level=3&fishes=0&best_score=10");
-		Server("savebatteries", Me + "&batteries=5");
 		Play play = new Play(() =>
 		{
+			Server("savehighscores", Me + "&level=1&fishes=1&best_score=30");
+			Server("savehighscores", Me + "&level=3&fishes=0&best_score=10");
+			Server("savebatteries", Me + "&batteries=5");
 			PlayerPrefs.SetInt("Level_BestScore_1", 20);
 			PlayerPrefs.SetInt("Level_BestScore_2", 5);
 			PlayerPrefs.SetInt("Level_BestScore_3", 20);
@@ -104,6 +104,23 @@ public class FacebookTests
 	}
 
 	[Fact]
+	public void ALaterRunSyncsWithWhatTheServerKept()
+	{
+		if (Fresh.Elsewhere(this, nameof(UsesTwoBatteries)) && Fresh.Elsewhere(this)) return;
+		string saves = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+		new Play(() => Environment.SetEnvironmentVariable("GAME_DATA_PATH", saves), "frames 60");
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal(8, Play.Game.NumBateries);
+		Assert.Equal("{\"batteries_android\":\"8\"}", Server("getbatteries", Me + "&field=batteries_android"));
+	}
+
+	/// <summary>The first run of ALaterRunSyncsWithWhatTheServerKept.</summary>
+	void UsesTwoBatteries()
+	{
+		LoggedIn(null, "click ButtonPlay", "frames 40", "click ButtonUseBattery", "frames 3", "click ButtonUseBattery", "frames 3");
+	}
+
+	[Fact]
 	public void BatteriesBoughtAreSentWhenTheStoreCloses()
 	{
 		if (Fresh.Elsewhere(this)) return;
@@ -148,8 +165,7 @@ public class FacebookTests
 	public void TheLevelPanelListsTheNonZeroScoresOfThePlayerAndFriends()
 	{
 		if (Fresh.Elsewhere(this)) return;
-		Server("savehighscores", Me + "&level=1&fishes=1&best_score=25");
-		Play play = LoggedIn(null, "click ButtonPlay", "frames 60", "click Level1", "frames 20");
+		Play play = LoggedIn(() => Server("savehighscores", Me + "&level=1&fishes=1&best_score=25"), "click ButtonPlay", "frames 60", "click Level1", "frames 20");
 		PanelScoresFacebook scores = Play.Game.SelectLevelDirector.LevelPanel.PanelScoresFacebook;
 		Assert.True(scores.gameObject.activeSelf);
 		Assert.Equal(new[] { "Delfina 10", "Marina 25", "Coral 30" }, new[] { scores.ScoreFB1, scores.ScoreFB2, scores.ScoreFB3 }.Select(s => s.LabelUser.text + " " + s.LabelTime.text));

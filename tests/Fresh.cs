@@ -24,7 +24,7 @@ public static class Fresh
 		try
 		{
 			Type type = copy.LoadFromAssemblyPath(typeof(Fresh).Assembly.Location).GetType(test.GetType().FullName);
-			type.GetMethod(method).Invoke(Activator.CreateInstance(type), null);
+			type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(Activator.CreateInstance(type), null);
 		}
 		catch (TargetInvocationException e)
 		{

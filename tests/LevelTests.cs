@@ -89,7 +89,7 @@ public class LevelTests
 	public void PauseOnlyFromPlayWithMusicAndSoundSwitchesSaved()
 	{
 		if (Fresh.Elsewhere(this)) return;
-		Play play = Play.Level().Do("key Escape", "frames 2");
+		Play play = Play.Level().Do("key Escape", "frames 1");
 		Assert.Equal(GameState.Pause, Play.Game.GameState);
 		Assert.True(Play.Game.GameplayDirector.GameplayHUDDirector.PausePanel.activeSelf);
 		play.Do("click ButtonMusic");

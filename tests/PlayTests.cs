@@ -66,12 +66,13 @@ public class PlayTests
 		Play play = Play.Level();
 		Torch torch = Play.Get<Torch>("Torch");
 		Assert.False(torch.ParticleFire.activeSelf);
+		Assert.False(torch.TorchLight.gameObject.activeInHierarchy);
 		Play.Place(Play.Player, -50, 0);
 		play.Do("frames 2");
 		Assert.Contains("[sound] PickStar", play.Log);
 		Assert.NotNull(GameObject.Find("PickupStars(Clone)"));
 		Assert.Null(GameObject.Find("Star"));
-		Assert.True(torch.ParticleFire.activeSelf);
+		Assert.True(torch.TorchLight.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -118,7 +119,7 @@ public class PlayTests
 		if (Fresh.Elsewhere(this)) return;
 		Play play = Play.Level();
 		Play.Place(Play.Player, 650, 60);
-		play.Do("frames 2", "click ButtonExitGameOver", "frames 40");
+		play.Do("frames 1", "click ButtonExitGameOver", "frames 40");
 		Assert.Contains("[sound] Ouch", play.Log);
 		Assert.Equal("SelectLevelScene", Application.loadedLevelName);
 		Assert.Equal(GameState.SelectLevel, Play.Game.GameState);
@@ -290,6 +291,26 @@ public class PlayTests
 		play.Do("frames 2", "click ButtonMenu", "frames 40");
 		Assert.Equal("SelectLevelScene", Application.loadedLevelName);
 		Assert.Equal(GameState.SelectLevel, Play.Game.GameState);
+	}
+
+	[Fact]
+	public void NextAfterTheLastLevelGoesBackToTheMap()
+	{
+		if (Fresh.Elsewhere(this)) return;
+		Play play = Play.Map(() =>
+		{
+			for (int n = 1; n <= 4; n++)
+			{
+				PlayerPrefs.SetInt("Level_Passed_" + n, 1);
+				PlayerPrefs.SetInt("Level_BestScore_" + n, 30);
+			}
+		}).Do("click Level5", "frames 20", "click ButtonPlayLevel", "frames 40");
+		Assert.Equal("Level_5", Application.loadedLevelName);
+		Play.Place(Play.Player, 1600, 0);
+		play.Do("frames 2", "click ButtonNext", "frames 40");
+		Assert.Equal("SelectLevelScene", Application.loadedLevelName);
+		Assert.Equal(GameState.SelectLevel, Play.Game.GameState);
+		Assert.DoesNotContain("[exception]", play.Log);
 	}
 
 	[Fact]

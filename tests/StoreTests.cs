@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -72,13 +73,24 @@ public class StoreTests
 	public void InvitingFriendsOrWatchingAVideoGivesABattery()
 	{
 		if (Fresh.Elsewhere(this)) return;
-		Play play = OpenStore().Do("click ButtonInvite", "frames 2");
+		Play play = OpenStore(() => File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook_session"), "100000000000001")).Do("click ButtonInvite", "frames 2");
 		Assert.Equal(11, Play.Game.NumBateries);
 		Assert.False(Play.Game.SelectLevelDirector.PanelRequest.activeSelf);
 		play.Do("click ButtonVideoAd", "frames 2");
 		Assert.Equal(12, PlayerPrefs.GetInt("NumBateries", 0));
 		Assert.Equal(2, Play.Game.BateriasNoActualizadas);
 		Assert.Contains("[popup] Store: You got 1 battery!", play.Log);
+	}
+
+	[Fact]
+	public void AnInviteWhileLoggedOutGivesNothing()
+	{
+		if (Fresh.Elsewhere(this)) return;
+		Play play = OpenStore().Do("click ButtonInvite", "frames 2");
+		Assert.Equal(10, Play.Game.NumBateries);
+		Assert.False(Play.Game.SelectLevelDirector.PanelRequest.activeSelf);
+		Assert.DoesNotContain("[popup]", play.Log);
+		Assert.DoesNotContain("[exception]", play.Log);
 	}
 
 	[Fact]
@@ -126,6 +138,7 @@ public class StoreTests
 		Assert.Equal(-1, PlayerPrefs.GetInt("BateriasNoActualizadas", 0));
 		play.Do("frames 1");
 		Assert.Equal("0", Play.Get<UILabel>("LabelLightBatteries").text);
+		Assert.Equal("0", Play.Get<UILabel>("LabelBatteries").text);
 	}
 
 	[Fact]

@@ -43,6 +43,9 @@ namespace UnityEngine
 		public static void PressKey(string key) { Input.next.Add(key.ToLowerInvariant()); }
 
 		public static void Frame() { World.Frame(); }
+
+		/// <summary>Runs the Start of behaviours that became active since the last frame, as the engine does before it handles input.</summary>
+		public static void StartPending() { World.StartPending(); }
 	}
 
 	internal static class World
@@ -451,6 +454,18 @@ namespace UnityEngine
 					Message(mb, message);
 		}
 
+		internal static void StartPending()
+		{
+			foreach (MonoBehaviour mb in All<MonoBehaviour>())
+				if (Live(mb) && mb.awoken && !mb.started)
+				{
+					mb.started = true;
+					IEnumerator routine = Message(mb, "Start") as IEnumerator;
+					if (routine != null)
+						StartCoroutine(mb, routine);
+				}
+		}
+
 		internal static void Frame()
 		{
 			Time.Advance();
@@ -464,14 +479,7 @@ namespace UnityEngine
 				catch (Exception e) { LogException(e); }
 			}
 
-			foreach (MonoBehaviour mb in All<MonoBehaviour>())
-				if (Live(mb) && mb.awoken && !mb.started)
-				{
-					mb.started = true;
-					IEnumerator routine = Message(mb, "Start") as IEnumerator;
-					if (routine != null)
-						StartCoroutine(mb, routine);
-				}
+			StartPending();
 			Each("FixedUpdate", mb => mb.started);
 			Physics.Step();
 			Each("Update", mb => mb.started);
