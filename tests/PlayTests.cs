@@ -72,6 +72,7 @@ public class PlayTests
 		Assert.Contains("[sound] PickStar", play.Log);
 		Assert.NotNull(GameObject.Find("PickupStars(Clone)"));
 		Assert.Null(GameObject.Find("Star"));
+		Assert.True(torch.ParticleFire.activeSelf);
 		Assert.True(torch.TorchLight.gameObject.activeInHierarchy);
 	}
 
