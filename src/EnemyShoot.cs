@@ -130,7 +130,7 @@ public class EnemyShoot : MonoBehaviour {
 					collision.gameObject.GetComponent<LittleFish>().DeadFish();
 				
 				gameManager.SoundManager.PlayClip(SoundsBank.Instance.ZasAttack);
-				Instantiate(ParticlesBank.Instance.UglyAttack, gameManager.GameplayDirector.PlayerManager.transform.position, Quaternion.identity);
+				Instantiate(ParticlesBank.Instance.UglyAttack, collision.gameObject.transform.position, Quaternion.identity);
 			}
 		}
 	}

@@ -12,10 +12,9 @@ public class EnemyShootParticle : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Moves by Direction every frame, so the speed depends on the frame rate; Speed is stored
-		// but not used here.
+		// Moves along Direction at Speed, scaled by 100 as the fish scale their swim direction.
 		if (isShoot)
-			transform.localPosition += Direction;
+			transform.localPosition += Direction * Speed * 100 * Time.deltaTime;
 	}
 	
 	void OnCollisionEnter(Collision other) {

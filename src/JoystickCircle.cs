@@ -70,8 +70,9 @@ public class JoystickCircle: MonoBehaviour
 		areaAvailable.height = areaAvailableRatio.height * (float) Screen.height;
 		touchOffset = new Vector2(touchOffsetRatio.x * (float) Screen.width, touchOffsetRatio.y * (float) Screen.height);
 		isTouched = false;
-		// Radius is read before the NGUI scaling below, so it stays in unscaled pixelInset units.
-		radiusThumbArea = guiThumbArea.pixelInset.width / 2.0f;
+		// Radius is read in the pixelInset units of the NGUI scaling below, as the circle is drawn.
+		float scale = UIRoot.GetPixelSizeAdjustment(gameObject);
+		radiusThumbArea = guiThumbArea.pixelInset.width * scale / 2.0f;
 		
 		//If the size of texture is not specified, then use the size of transform.
 		if(radiusThumbArea <= 0.0f) {
@@ -94,7 +95,6 @@ public class JoystickCircle: MonoBehaviour
 		
 		// Scales both textures by the NGUI pixel-size adjustment so the joystick keeps its
 		// apparent size across resolutions.
-		float scale = UIRoot.GetPixelSizeAdjustment(gameObject);
 		var rect = guiThumbArea.pixelInset;
 		rect.width = rect.width * scale;
 		rect.height = rect.height * scale;
@@ -144,14 +144,17 @@ public class JoystickCircle: MonoBehaviour
 			
 			time += Time.deltaTime;
 			timePercent = Mathf.Clamp(time / timeToReturnBack, 0.0f, 1.0f);
-			// Lerps the knob inset from where it was towards zero over the given time; the clamp
-			// stops overshoot on the last frame.
-			guiThumbFinger.pixelInset = new Rect(initialPositionX + ( - initialPositionX ) * timePercent,	//>>>>>>>
-																			initialPositionY + ( - initialPositionY ) * timePercent,	//VVVVVVVVV
+			// Lerps the knob inset from where it was towards the area centre over the given time;
+			// the clamp stops overshoot on the last frame.
+			guiThumbFinger.pixelInset = new Rect(initialPositionX + ( positionInitialThumbArea.x - guiThumbFinger.pixelInset.width / 2.0f - initialPositionX ) * timePercent,	//>>>>>>>
+																			initialPositionY + ( positionInitialThumbArea.y - guiThumbFinger.pixelInset.height / 2.0f - initialPositionY ) * timePercent,	//VVVVVVVVV
 																			guiThumbFinger.pixelInset.width,
 																			guiThumbFinger.pixelInset.height);
 			
 			yield return null;
+			// Stops when a new touch has taken the joystick before the knob is back.
+			if(lastFingerId != -1)
+				yield break;
 		}
 	}	
 	void showThumbArea(Vector2 centerPositionThumbArea){		
@@ -187,8 +190,8 @@ public class JoystickCircle: MonoBehaviour
 				outputForce = distance / radiusThumbArea;
 			}
 			else if(forceOutputType == OutputForceType.Cubic) {				
-				// Despite the name this is quadratic: half the radius gives 0.25.
-				outputForce = (distance * distance) / (radiusThumbArea * radiusThumbArea);
+				// Half the radius gives 0.125.
+				outputForce = (distance * distance * distance) / (radiusThumbArea * radiusThumbArea * radiusThumbArea);
 			}
 			else if(forceOutputType == OutputForceType.Exponential) {
 				// Normalised so distance 0 gives 0 and distance equal to the radius gives 1, e.g.
@@ -232,9 +235,7 @@ public class JoystickCircle: MonoBehaviour
 			timePercent = time / timeFadeIn;
 			guiTextureForFadeIn.color = new Color(guiTextureForFadeIn.color.r, guiTextureForFadeIn.color.g, guiTextureForFadeIn.color.b,
 					alphaInitial + (alphaAfterFadeIn - alphaInitial) * timePercent);
-			// Steps on a fixed wait rather than per frame, while elapsed time still comes from
-			// Time.deltaTime.
-			yield return new WaitForSeconds(0.01f);
+			yield return null;
 		}
 		
 		guiTextureForFadeIn.color = new Color(guiTextureForFadeIn.color.r, guiTextureForFadeIn.color.g, guiTextureForFadeIn.color.b,

@@ -131,7 +131,7 @@ public class MainMenuManager : MonoBehaviour
 					if(timeelapsed > 10){
 						break;
 					}
-					yield return hs_get;
+					yield return null;
 				}
 				
 				if(hs_get.error != null)
@@ -230,7 +230,7 @@ public class MainMenuManager : MonoBehaviour
 					if(timeelapsed > 10){
 						break;
 					}
-					yield return hs_get;
+					yield return null;
 				}
 				
 				if(hs_get.error != null)

@@ -155,7 +155,7 @@ public class PanelStore : MonoBehaviour {
 		
 		List<object> scores = new List<object>();
 		
-		if(responseObject.TryGetValue ("to", out scoresh))
+		if(responseObject != null && responseObject.TryGetValue ("to", out scoresh))
 		{
 			scores = (List<object>) scoresh;
 			if(scores.Count >= 3)

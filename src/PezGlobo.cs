@@ -75,7 +75,7 @@ public class PezGlobo : MonoBehaviour {
 	{
 		// Only hurts while inflated; entering when deflated does nothing.
 		if (isInflate) {
-			if (collider.gameObject.CompareTag("Player") || collider.gameObject.CompareTag("UglyEnemy")) {
+			if (collider.gameObject.CompareTag("Player") || collider.gameObject.CompareTag("UglyEnemy") || collider.gameObject.CompareTag("LittleFish")) {
 				if (collider.gameObject.CompareTag("Player")) {
 					GameManager.Instance.GameplayDirector.PlayerManager.DoDamage();
 				} else if (collider.gameObject.CompareTag("UglyEnemy")) {

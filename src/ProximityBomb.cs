@@ -61,10 +61,12 @@ public class ProximityBomb : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Each fresh entry restarts the fuse and starts another colour cycle and tick sound.
+	/// Each fresh entry restarts the fuse and the tick sound, and starts another colour cycle.
 	/// </summary>
 	void OnTriggerEnter(Collider other) {
 		if (other.collider.gameObject.CompareTag("Player")) {
+			if (isActive)
+				SoundManager.Instance.StopChannel(channelTic);
 			isActive = true;
 			currentTime = 0f;
 			StartCoroutine(ChangeColor());

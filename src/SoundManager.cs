@@ -62,6 +62,9 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	public void SetVolume(int i, float newVol, float time){
+		// PlaySound answers -1 while sound is off; that channel has nothing to fade.
+		if(i < 0)
+			return;
 		oldVolume[i] = sources[i].volume;
 		newVolume[i] = newVol;
 		transitionStart[i] = Time.time;
@@ -184,7 +187,7 @@ public class SoundManager : MonoBehaviour {
         bool sounding = false;
         foreach(AudioSource s in sources)
         {
-            if (s.clip != null)
+            if (s.clip != null && s.isPlaying)
             {
                 if (s.clip.Equals(clip))
                 {

@@ -37,10 +37,10 @@ public class UglyFish : MonoBehaviour {
 	private float timeSavePath;
 	private float totalTimeSavePath;
 	/// <summary>
-	/// Sound channel of the looping tension track. Only the fish that started the track stores a
-	/// real channel.
+	/// Sound channel of the looping tension track, shared by every fish: the first fish to chase
+	/// starts the track and the last one to stop fades it.
 	/// </summary>
-	private int channelHighTension;
+	private static int channelHighTension;
 
 	// Use this for initialization
 	private void Start ()
@@ -123,7 +123,7 @@ public class UglyFish : MonoBehaviour {
 				if(gameManager.GameplayDirector.PlayerManager.State != PlayerState.Dead)
 				{
 					// A fish already chasing gives up and turns back after landing a hit.
-					if(following)
+					if(following && !isReturnPath)
 					{
 						ActivateReturn();
 					}
@@ -139,8 +139,8 @@ public class UglyFish : MonoBehaviour {
 
 					//Atack Effect
 					gameManager.SoundManager.PlayClip(SoundsBank.Instance.ZasAttack, false);
-					// The effect spawns at the player even when the victim is a LittleFish.
-					Instantiate(ParticlesBank.Instance.UglyAttack, gameManager.GameplayDirector.PlayerManager.transform.position, Quaternion.identity);
+					// The effect spawns at the victim, the player or a LittleFish.
+					Instantiate(ParticlesBank.Instance.UglyAttack, collision.gameObject.transform.position, Quaternion.identity);
 					animator.Play("UglyFishIdle");
 				}
 			}
@@ -182,11 +182,11 @@ public class UglyFish : MonoBehaviour {
 
 	/// <summary>
 	/// Starts the chase and clears the path from any earlier chase. The first fish to start chasing
-	/// begins the tension loop.
+	/// begins the tension loop. A fish already chasing or returning ignores it.
 	/// </summary>
 	private void ExternalEvent()
 	{
-		if(!isDead)
+		if(!isDead && !following)
 		{
 			following = true;
 			animator.Play("UglyFishSwim");
@@ -213,18 +213,22 @@ public class UglyFish : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Lowers the following counter whatever the fish was doing before.
+	/// Lowers the following counter only when the fish was chasing; ActivateReturn has already
+	/// lowered it for a returning fish.
 	/// </summary>
 	public void DeadFish()
 	{
+		if(following && !isReturnPath)
+		{
+			gameManager.GameplayDirector.UglyFishFollowing--;
+			if(gameManager.GameplayDirector.UglyFishFollowing == 0)
+			{
+				SoundManager.Instance.SetVolume(channelHighTension, 0f, 0.5f);
+			}
+		}
 		following = false;
 		animator.Play("UglyFishDead");
 		isDead = true;
-		gameManager.GameplayDirector.UglyFishFollowing--;
-		if(gameManager.GameplayDirector.UglyFishFollowing == 0)
-		{
-			SoundManager.Instance.SetVolume(channelHighTension, 0f, 0.5f);
-		}
 		GetComponent<CapsuleCollider>().enabled = false;
 	}
 
@@ -270,9 +274,8 @@ public class UglyFish : MonoBehaviour {
 		// still moves once toward the last target.
 		targetDirection = (targetPosition - transform.position).normalized;	
 		
-		// z is replaced with the fish's own z, so the "direction" is not a unit vector unless z is
-		// 0.
-		targetDirection = new Vector3(targetDirection.x, targetDirection.y, transform.position.z);
+		// z is dropped so the fish stays in its plane.
+		targetDirection = new Vector3(targetDirection.x, targetDirection.y, 0);
  		
   		// Fixed swim speed. Speed scales it further down at line 433.
   		velocityFinal = targetDirection * 100;

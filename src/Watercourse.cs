@@ -130,6 +130,9 @@ public class Watercourse : MonoBehaviour {
         {
             foreach(Collider col in listCollider)
             {
+                // Skips what was destroyed while inside the current.
+                if(col == null)
+                    continue;
                 if(col.CompareTag("Player"))
                 {
                     gameManager.GameplayDirector.PlayerManager.AddVelocityExtra(new Vector3(-Direction.x, -Direction.y, 0));

@@ -8,6 +8,10 @@ public class HazardTests
 
 	static string Clip(string name) { return Play.Get<tk2dSpriteAnimator>(name).CurrentClip; }
 
+	static int Following { get { return Play.Game.GameplayDirector.UglyFishFollowing; } }
+
+	static int Count(string log, string line) { return log.Split(line).Length - 1; }
+
 	[Fact]
 	public void TheUglyFishChasesOnSightWithTensionMusicAndTurnsBackAfterAHit()
 	{
@@ -48,6 +52,59 @@ public class HazardTests
 		Assert.Equal("UglyFishDead", Clip("UglyFish"));
 		Assert.False(Ugly.GetComponent<CapsuleCollider>().enabled);
 		Assert.Contains("[sound] Ouch2", play.Log);
+		Assert.Equal(0, Following);
+	}
+
+	[Fact]
+	public void ASecondExternalEventStartsNoSecondChaseAndTheFishKeepsItsPlane()
+	{
+		if (Fresh.Elsewhere(this)) return;
+		Play play = Play.Level().Do("key Escape", "frames 1", "click ButtonSound", "click ButtonContinue");
+		Ugly.transform.position = new Vector3(1450, -160, 5);
+		play.Do("send UglyFish ExternalEvent", "send UglyFish ExternalEvent", "frames 50");
+		Assert.Equal(1, Following);
+		Assert.InRange(Ugly.transform.position.z, 4f, 6f);
+		Play.Place(Ugly, 650, 60);
+		play.Do("frames 2");
+		Assert.Equal(0, Following);
+		Assert.False(Ugly.GetComponent<CapsuleCollider>().enabled);
+		Assert.DoesNotContain("[exception]", play.Log);
+	}
+
+	[Fact]
+	public void TheTensionTrackStopsWhenTheFishThatDidNotStartItIsTheLastToStop()
+	{
+		if (Fresh.Elsewhere(this)) return;
+		Play play = Play.Level();
+		Object.Instantiate(Ugly.gameObject, new Vector3(1450, -100, 0), Quaternion.identity);
+		play.Do("frames 1", "send UglyFish ExternalEvent", "send UglyFish(Clone) ExternalEvent");
+		Assert.Equal(2, Following);
+		Play.Place(Ugly, 650, 60);
+		Play.Place(Play.Player, 150, -60);
+		play.Do("frames 2", "click ButtonAction", "frames 50");
+		Assert.Equal(0, Following);
+		Assert.Contains("[sound] HighTension stopped", play.Log);
+		Assert.DoesNotContain("[sound] MainTheme stopped", play.Log);
+	}
+
+	[Fact]
+	public void AReturningUglyFishThatTouchesThePlayerAgainTurnsBackOnlyOnce()
+	{
+		if (Fresh.Elsewhere(this)) return;
+		Play play = Play.Level();
+		Play.Place(Play.Player, 50, 0);
+		play.Do("frames 2");
+		Play.Place(Play.Player, 1330, -160);
+		play.Do("frames 100");
+		Play.Place(Play.Player, Ugly.transform.position.x - 15, Ugly.transform.position.y);
+		play.Do("frames 2");
+		Assert.Equal(0, Following);
+		Play.Place(Play.Player, 1330, 100);
+		play.Do("frames 1");
+		Play.Place(Play.Player, Ugly.transform.position.x - 15, Ugly.transform.position.y);
+		play.Do("frames 2");
+		Assert.Equal(0, Following);
+		Assert.Equal(GameState.Play, Play.Game.GameState);
 	}
 
 	[Fact]
@@ -91,6 +148,9 @@ public class HazardTests
 		EnemyShootParticle shot = GameObject.Find("EnemyShoot(Clone)").GetComponent<EnemyShootParticle>();
 		while (!shot.isShoot)
 			play.Do("frames 1");
+		Vector3 from = shot.transform.position;
+		play.Do("frames 10");
+		Assert.Equal(shot.Speed * 100 * 0.2f, Vector3.Distance(from, shot.transform.position), 1);
 		Play.Place(Ugly, shot.transform.position.x + shot.Direction.x * 30, shot.transform.position.y + shot.Direction.y * 30);
 		play.Do("frames 30");
 		Assert.Equal("UglyFishDead", Clip("UglyFish"));
@@ -162,8 +222,12 @@ public class HazardTests
 		play.Do("frames 2");
 		Play.Place(Play.Player, 900, -45);
 		play.Do("frames 2");
+		Play.Place(Play.Player, 900, 30);
+		play.Do("frames 2");
 		Play.Place(Play.Player, 800, 250);
 		play.Do("frames 200");
+		Assert.Equal(2, Count(play.Log, "[sound] TicBomb (loop)"));
+		Assert.Equal(2, Count(play.Log, "[sound] TicBomb stopped"));
 		Assert.Null(GameObject.Find("ProximityBomb"));
 		Assert.Null(GameObject.Find("ProximityMine"));
 		Assert.Contains("[sound] Explossion", play.Log);

@@ -34,6 +34,17 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheMapStartsTheMenuMusicAgainOnceItHasStopped()
+	{
+		if (Fresh.Elsewhere(this)) return;
+		Play play = Play.Map();
+		SoundManager.Instance.StopClip(SoundsBank.Instance.MainMenu);
+		Application.LoadLevel("SelectLevelScene");
+		play.Do("frames 5");
+		Assert.Equal(2, play.Log.Split("[sound] MainMenu (loop)").Length - 1);
+	}
+
+	[Fact]
 	public void LockedLevelsShowTheStarsStillMissing()
 	{
 		if (Fresh.Elsewhere(this)) return;
