@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Structs;
 using UnityEngine;
 using Xunit;
@@ -9,8 +10,6 @@ public class HazardTests
 	static string Clip(string name) { return Play.Get<tk2dSpriteAnimator>(name).CurrentClip; }
 
 	static int Following { get { return Play.Game.GameplayDirector.UglyFishFollowing; } }
-
-	static int Count(string log, string line) { return log.Split(line).Length - 1; }
 
 	[Fact]
 	public void TheUglyFishChasesOnSightWithTensionMusicAndTurnsBackAfterAHit()
@@ -226,8 +225,8 @@ public class HazardTests
 		play.Do("frames 2");
 		Play.Place(Play.Player, 800, 250);
 		play.Do("frames 200");
-		Assert.Equal(2, Count(play.Log, "[sound] TicBomb (loop)"));
-		Assert.Equal(2, Count(play.Log, "[sound] TicBomb stopped"));
+		Assert.Equal(2, Regex.Matches(play.Log, @"\[sound\] TicBomb \(loop\)").Count);
+		Assert.Equal(2, Regex.Matches(play.Log, @"\[sound\] TicBomb stopped").Count);
 		Assert.Null(GameObject.Find("ProximityBomb"));
 		Assert.Null(GameObject.Find("ProximityMine"));
 		Assert.Contains("[sound] Explossion", play.Log);

@@ -41,7 +41,7 @@ public class MapTests
 		SoundManager.Instance.StopClip(SoundsBank.Instance.MainMenu);
 		Application.LoadLevel("SelectLevelScene");
 		play.Do("frames 5");
-		Assert.Equal(2, play.Log.Split("[sound] MainMenu (loop)").Length - 1);
+		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(play.Log, @"\[sound\] MainMenu \(loop\)").Count);
 	}
 
 	[Fact]
