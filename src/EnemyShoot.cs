@@ -185,9 +185,9 @@ public class EnemyShoot : MonoBehaviour {
 		Vector3 shootDirection = (target.transform.position - ShootPos.transform.position).normalized;
 		targetDirection = new Vector3(shootDirection.x, shootDirection.y, ShootPos.transform.position.z);
 		
-		float sp = Random.Range(0.6f, 1.3f);
+		float speed = Random.Range(0.6f, 1.3f);
 		
-		ShootParticle.GetComponent<EnemyShootParticle>().Shoot(shootDirection, sp);
+		ShootParticle.GetComponent<EnemyShootParticle>().Shoot(shootDirection, speed);
 		SoundManager.Instance.PlaySound(SoundsBank.Instance.PlasmaShoot);
 	}
 	

@@ -97,8 +97,8 @@ public class GameManager : MonoBehaviour
             {
                 lastPlusTenMinutes = lastPlusTenMinutes - 86400;
             }
-            float playTimePass = (System.DateTime.Now.Hour * 3600) + (System.DateTime.Now.Minute * 60) + (System.DateTime.Now.Second);
-            if ((playTimePass > lastTimeBattery && lastPlusTenMinutes > lastTimeBattery && playTimePass >= lastPlusTenMinutes) || (playTimePass < lastTimeBattery && playTimePass >= lastPlusTenMinutes))
+            float currentTime = (System.DateTime.Now.Hour * 3600) + (System.DateTime.Now.Minute * 60) + (System.DateTime.Now.Second);
+            if ((currentTime > lastTimeBattery && lastPlusTenMinutes > lastTimeBattery && currentTime >= lastPlusTenMinutes) || (currentTime < lastTimeBattery && currentTime >= lastPlusTenMinutes))
             {
                 NumBateries++;
                 PlayerPrefs.SetInt("NumBateries", NumBateries);

@@ -47,7 +47,7 @@ public class JoystickCircle: MonoBehaviour
 	public float timeFadeInThumbFinger = 0.4f;
 	public float timeFadeOutThumbFinger = 0.4f;	
 	public float timeReturnBackOrigin = 0.2f;
-	float angelOfTouch = 0f;
+	float angleOfTouch = 0f;
 
 	public Vector2 outputXY = Vector2.zero;
 
@@ -180,7 +180,7 @@ public class JoystickCircle: MonoBehaviour
 		// outputXY is always a unit vector or zero; magnitude is carried separately in
 		// outputForce, so callers multiply the two.
 		outputXY = new Vector2(Mathf.Cos(outputAngleRad), Mathf.Sin(outputAngleRad));
-		angelOfTouch = (outputAngleRad) * Mathf.Rad2Deg; 
+		angleOfTouch = (outputAngleRad) * Mathf.Rad2Deg; 
 		
 		// Inside the circle the knob follows the finger and force scales from 0 to 1; outside,
 		// force is pinned at 1 and the knob is clamped to the rim.

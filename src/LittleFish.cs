@@ -86,8 +86,8 @@ public class LittleFish : MonoBehaviour {
 		// Eases toward the target velocity, scaled by the player's speed, and applies it as a
 		// velocity change.
 		velocityActual = Vector3.Lerp (velocityActual, velocityFinal, Time.deltaTime * 5);
-		Vector3 VelocityTemp = velocityActual * Time.deltaTime * gameManager.GameplayDirector.PlayerManager.Speed;
-		rigidbody.AddForce (VelocityTemp, ForceMode.VelocityChange);
+		Vector3 velocity = velocityActual * Time.deltaTime * gameManager.GameplayDirector.PlayerManager.Speed;
+		rigidbody.AddForce (velocity, ForceMode.VelocityChange);
 	}
 	
 	void OnCollisionEnter(Collision other) {

@@ -145,10 +145,10 @@ public class MainMenuManager : MonoBehaviour
 					Dictionary<string,object> responseObject = Json.Deserialize(hs_get.text) as Dictionary<string, object>;
 					
 					List<object> scores = new List<object>();
-					object scoresh;
+					object highscores;
 					
-					if (responseObject != null && responseObject.TryGetValue ("highscores", out scoresh)) {	
-						scores = (List<object>) scoresh;
+					if (responseObject != null && responseObject.TryGetValue ("highscores", out highscores)) {	
+						scores = (List<object>) highscores;
 						foreach (object s in scores) {	
 							
 							Dictionary<string,object> score = (Dictionary<string,object>) s;

@@ -14,12 +14,12 @@ public class MapSelectLevel : MonoBehaviour {
     {
         finalPos = transform.localPosition;
         currentPos = transform.localPosition;
-        float width = UIRoot.GetPixelSizeAdjustment(gameObject);
+        float adjustment = UIRoot.GetPixelSizeAdjustment(gameObject);
 
-        LimitLeft = (Screen.width * width) / 2 + 1280 - (Screen.width * width);
-        LimitRight = (Screen.width * width) - (Screen.width * width) / 2 - 1280;
-        LimitBotton = (Screen.height * width) / 2 + 860 - (Screen.height * width);
-        LimitTop = (Screen.height * width) - (Screen.height * width) / 2 - 860;
+        LimitLeft = (Screen.width * adjustment) / 2 + 1280 - (Screen.width * adjustment);
+        LimitRight = (Screen.width * adjustment) - (Screen.width * adjustment) / 2 - 1280;
+        LimitBotton = (Screen.height * adjustment) / 2 + 860 - (Screen.height * adjustment);
+        LimitTop = (Screen.height * adjustment) - (Screen.height * adjustment) / 2 - 860;
 
         //Corregimos el collider del panel LevelSelect
         collider.enabled = false;

@@ -22,7 +22,7 @@ public class PanelScoresFacebook : MonoBehaviour {
 		if(FacebookManager.IsLogin)
 		{
 			gameObject.SetActive(true);
-			// Ascending by value, so the smallest time fills slot 1.
+			// Ascending by value, so the smallest score fills slot 1.
 			var list = level.UserScores.OrderBy(pair => pair.Value);
 
 			// Hide all five slots first so none keeps a previous level's entry; SetFields shows

@@ -35,19 +35,19 @@ public class PanelStore : MonoBehaviour {
 			// Times are seconds since local midnight. The next battery is due 600 s after
 			// lastTimeBattery, wrapping past 86400. Example: last 86100 gives 300; at current
 			// 86200, seconds = 86400 - 86200 + 300 = 500, shown as 08:20.
-			float lastBattery = gameManager.lastTimeBattery + (600);
+			float nextBattery = gameManager.lastTimeBattery + 600;
 			// Local time of day in seconds, 0 to 86399.
 			float currentTime = System.DateTime.Now.Hour * 3600 + System.DateTime.Now.Minute * 60 + System.DateTime.Now.Second;
-			if(lastBattery > 86400)
-				lastBattery = lastBattery - 86400;
+			if(nextBattery > 86400)
+				nextBattery = nextBattery - 86400;
 			
 			float seconds = 0;
-			if(lastBattery > currentTime)
-				seconds = lastBattery - currentTime;
+			if(nextBattery > currentTime)
+				seconds = nextBattery - currentTime;
 			else
 			{
 				// The due time falls after midnight, so count to midnight and then on to it.
-				seconds = 86400 - currentTime + lastBattery;
+				seconds = 86400 - currentTime + nextBattery;
 			}
 			
 			TimeSpan t = TimeSpan.FromSeconds( seconds );  
@@ -151,14 +151,14 @@ public class PanelStore : MonoBehaviour {
 		Debug.Log(response.Text);
 		Dictionary<string, object> responseObject = Json.Deserialize(response.Text) as Dictionary<string, object>;
 		
-		object scoresh;
+		object to;
 		
-		List<object> scores = new List<object>();
+		List<object> recipients = new List<object>();
 		
-		if(responseObject != null && responseObject.TryGetValue ("to", out scoresh))
+		if(responseObject != null && responseObject.TryGetValue ("to", out to))
 		{
-			scores = (List<object>) scoresh;
-			if(scores.Count >= 3)
+			recipients = (List<object>) to;
+			if(recipients.Count >= 3)
 			{
 				gameManager.NumBateries++;
 				PlayerPrefs.SetInt("NumBateries", gameManager.NumBateries);

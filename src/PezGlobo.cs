@@ -40,8 +40,8 @@ public class PezGlobo : MonoBehaviour {
 	{
 		// Fraction of the current loop, from 0 to 1, used to look at the matching point on the
 		// path.
-		float angle = (Time.timeSinceLevelLoad % TimeToComplete) / TimeToComplete;
-		Quaternion rot = Quaternion.LookRotation(iTween.PointOnPath(iTweenPath.GetPath(PathName), angle) - transform.position, transform.TransformDirection(Vector3.up));
+		float percent = (Time.timeSinceLevelLoad % TimeToComplete) / TimeToComplete;
+		Quaternion rot = Quaternion.LookRotation(iTween.PointOnPath(iTweenPath.GetPath(PathName), percent) - transform.position, transform.TransformDirection(Vector3.up));
 		// Keeps only the z part of the rotation so the fish turns within the 2D plane.
 		transform.rotation = new Quaternion(0, 0, rot.z, rot.w);
 		

@@ -123,7 +123,7 @@ public class PlayerManager : MonoBehaviour {
 					velocityFinal	= targetDirection * 120;
 					// Both points are in screen space, so the angle turns the fish towards the
 					// tapped point.
-					float a	= Mathf.Atan2(targetPosition.y-pezioPosition.y,targetPosition.x-pezioPosition.x) * Mathf.Rad2Deg;
+					float angle	= Mathf.Atan2(targetPosition.y-pezioPosition.y,targetPosition.x-pezioPosition.x) * Mathf.Rad2Deg;
 					if (targetPosition.x < pezioPosition.x)
 					{
 						if(orientation!=Structs.PlayerOrientation.Left)
@@ -134,7 +134,7 @@ public class PlayerManager : MonoBehaviour {
 						if(orientation!=Structs.PlayerOrientation.Right)
 							SetSpriteRight();
 					}
-					transform.localEulerAngles= new Vector3(0, 0, a);
+					transform.localEulerAngles= new Vector3(0, 0, angle);
 				}
 				else
 				{

@@ -14,12 +14,12 @@ public class ScoreFB : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The object is activated last so a slot appears with its fields already set. The time is
+	/// The object is activated last so a slot appears with its fields already set. The score is
 	/// shown as a raw integer.
 	/// </summary>
-	public void SetFields(string username, int time, Texture texture)
+	public void SetFields(string username, int score, Texture texture)
 	{
-		LabelTime.text = time.ToString();
+		LabelTime.text = score.ToString();
 		LabelUser.text = username;
 		TextureAvatar.mainTexture = texture;
 		gameObject.SetActive(true);

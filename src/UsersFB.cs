@@ -26,8 +26,8 @@ public class UsersFB : MonoBehaviour {
 
 		foreach(Structs.Level level in gameManager.listLevels)
 		{
-			int stars = level.starsUnlock - gameManager.TotalStars;
-			if(level.IsActive && stars <= 0)
+			int starsMissing = level.starsUnlock - gameManager.TotalStars;
+			if(level.IsActive && starsMissing <= 0)
 				lastLevel = level.numLevel;
 		}
 
@@ -59,13 +59,13 @@ public class UsersFB : MonoBehaviour {
 	public IEnumerator InitialiceScoreUsers () {
 		for(int i = 0; i < FacebookManager.friends.Count; i++)
 		{
-			var callback = FacebookManager.friends.ElementAt(i);
-			if(!callback.Key.Equals(FacebookManager.UserId))
+			var entry = FacebookManager.friends.ElementAt(i);
+			if(!entry.Key.Equals(FacebookManager.UserId))
 			{
-				int lastLevel = callback.Value.score;
-				if(!callback.Value.isOk)
+				int lastLevel = entry.Value.score;
+				if(!entry.Value.isOk)
 				{
-					WWW hs_get = new WWW("https://scores.example/services/pezio_gethighscores.php?iduser=" + callback.Key);
+					WWW hs_get = new WWW("https://scores.example/services/pezio_gethighscores.php?iduser=" + entry.Key);
 					float timeelapsed = 0;
 					while(! hs_get.isDone) 
 					{
@@ -86,13 +86,13 @@ public class UsersFB : MonoBehaviour {
 					{
 						Dictionary<string, object> responseObject = Json.Deserialize(hs_get.text) as Dictionary<string, object>;
 						
-						object scoresh;
+						object highscores;
 						
 						List<object> scores = new List<object>();
 						
-						if(responseObject != null && responseObject.TryGetValue ("highscores", out scoresh))
+						if(responseObject != null && responseObject.TryGetValue ("highscores", out highscores))
 						{
-							scores = (List<object>) scoresh;
+							scores = (List<object>) highscores;
 							foreach(object s in scores)
 							{
 								Dictionary<string, object> score = (Dictionary<string, object>) s;
@@ -103,7 +103,7 @@ public class UsersFB : MonoBehaviour {
 									continue;
 								
 								Structs.Level level = gameManager.listLevels[levelNum - 1];
-								level.UserScores[callback.Key] = int.Parse((string)score["Best_Score"]);
+								level.UserScores[entry.Key] = int.Parse((string)score["Best_Score"]);
 								// The level is written back so the list holds the updated entry.
 								gameManager.listLevels[levelNum - 1] = level;
 								// This ends as the level of the last entry in the response, not
@@ -114,10 +114,10 @@ public class UsersFB : MonoBehaviour {
 					}
 					// Marked isOk even after an error, so this friend is not fetched again. The
 					// index loop with ElementAt lets the dictionary entry be replaced mid-loop.
-					FacebookManager.Friend feri = (FacebookManager.Friend) callback.Value;
-					feri.score = lastLevel;
-					feri.isOk = true;
-					FacebookManager.friends[callback.Key] = feri;
+					FacebookManager.Friend friend = entry.Value;
+					friend.score = lastLevel;
+					friend.isOk = true;
+					FacebookManager.friends[entry.Key] = friend;
 				}
 
 				// A friend at level 0 gets no avatar. Depth 1 draws it under the main player's
@@ -126,7 +126,7 @@ public class UsersFB : MonoBehaviour {
 				{
 					UserProfile user = Instantiate(UserFBPrefab, new Vector3(0, 0, 0), Quaternion.identity) as UserProfile;
 					user.IsMainPlayer = false;
-					user.UserId = callback.Key;
+					user.UserId = entry.Key;
 					user.gameObject.GetComponent<UIPanel>().depth = 1;
 					user.transform.parent = GameObject.Find("Level" + lastLevel).transform;
 					user.transform.localScale = Vector3.one;
