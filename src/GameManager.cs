@@ -234,8 +234,7 @@ public class GameManager : MonoBehaviour
 		
 		ListTraduction = new List<string>();
         TextAsset langText = Resources.Load("Languages/" + currentLanguage) as TextAsset;
-		string text = langText.text;
-		string[] langLines = text.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] langLines = langText.text.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string line in langLines)
         {

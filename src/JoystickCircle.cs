@@ -64,11 +64,11 @@ public class JoystickCircle: MonoBehaviour
 		transformThumbFinger = guiThumbFinger.transform;	
 		
 		// Converts the ratio rect into pixels once; a later screen size change is not picked up.
-		areaAvailable.x = areaAvailableRatio.x * (float) Screen.width;
-		areaAvailable.y = areaAvailableRatio.y * (float) Screen.height;
-		areaAvailable.width = areaAvailableRatio.width * (float) Screen.width;
-		areaAvailable.height = areaAvailableRatio.height * (float) Screen.height;
-		touchOffset = new Vector2(touchOffsetRatio.x * (float) Screen.width, touchOffsetRatio.y * (float) Screen.height);
+		areaAvailable.x = areaAvailableRatio.x * Screen.width;
+		areaAvailable.y = areaAvailableRatio.y * Screen.height;
+		areaAvailable.width = areaAvailableRatio.width * Screen.width;
+		areaAvailable.height = areaAvailableRatio.height * Screen.height;
+		touchOffset = new Vector2(touchOffsetRatio.x * Screen.width, touchOffsetRatio.y * Screen.height);
 		isTouched = false;
 		// Radius is read in the pixelInset units of the NGUI scaling below, as the circle is drawn.
 		float scale = UIRoot.GetPixelSizeAdjustment(gameObject);
@@ -78,12 +78,12 @@ public class JoystickCircle: MonoBehaviour
 		if(radiusThumbArea <= 0.0f) {
 			// Fallback when the texture has no pixel width: transform scale is in screen-width
 			// fractions, so 0.2 on a 1000 px screen gives radius 100.
-			radiusThumbArea = transformThumbArea.localScale.x * (float) Screen.width / 2.0f;
+			radiusThumbArea = transformThumbArea.localScale.x * Screen.width / 2.0f;
 		}
 		
 		//The original position of area-circle in the screen. In pixel. Bottom-left corner is (0, 0)
-		positionInitialThumbArea = new Vector2(transformThumbArea.position.x * (float) Screen.width, 
-			transformThumbArea.position.y * (float) Screen.height);
+		positionInitialThumbArea = new Vector2(transformThumbArea.position.x * Screen.width, 
+			transformThumbArea.position.y * Screen.height);
 		
 		if(isThumbAreaAlwaysVisible == false) {
 			guiThumbArea.color = new Color(guiThumbArea.color.r, guiThumbArea.color.g, guiThumbArea.color.b, 0.0f);

@@ -13,7 +13,7 @@ public class ParallaxScroll : MonoBehaviour {
 	// Use this for initialization
 	private void Start () {
 		mainCamera = GameObject.FindGameObjectWithTag("MainCamera").transform;
-		previousCameraPosition = new Vector3(mainCamera.position.x, mainCamera.position.y, mainCamera.position.z);
+		previousCameraPosition = mainCamera.position;
 	}
 
 	// Update is called once per frame

@@ -82,13 +82,9 @@ public class UglyFish : MonoBehaviour {
 				{
 					targetDirection = (target.transform.position - transform.position).normalized;
                 	RaycastHit hit;
-					var layer = 11;
-					var layer2 = 12;
-					var mask1 = 1 << layer;
-					var mask2 = 1 << layer2;
 					// Layers 11 and 12 combined, so only colliders on those two layers can block
 					// or be hit.
-					var mask = mask1 | mask2;
+					var mask = (1 << 11) | (1 << 12);
 
 
                 	if (Physics.Raycast (transform.position, targetDirection, out hit, Mathf.Infinity, mask))
