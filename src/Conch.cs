@@ -44,7 +44,7 @@ public class Conch : MonoBehaviour {
 	/// Restores full scale and fades the shell out; the position and state are not reset here.
 	/// </summary>
 	private void DesactivateProtection() {
-		iTween.ScaleTo (gameManager.GameplayDirector.PlayerManager.gameObject, new Vector3 (1.0f, 1.0f, 1.0f),1.0f);
+		iTween.ScaleTo (gameManager.GameplayDirector.PlayerManager.gameObject, Vector3.one,1.0f);
 		StartCoroutine(gameManager.FadeOut(spriteProtection, 1.0f));
 		gameManager.GameplayDirector.PlayerManager.AnimateIdle();
 	}

@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
 		while (time >= 0)
         {
             time -= Time.deltaTime;
-            sprite.color = Color.Lerp(new Color(1, 1, 1, 1), fromColor, time / originalTime);
+            sprite.color = Color.Lerp(Color.white, fromColor, time / originalTime);
             yield return null;
         }
 	}

@@ -52,7 +52,7 @@ public class MapSelectLevel : MonoBehaviour {
         if (transform.localPosition.y > LimitBotton)
         {
             transform.localPosition = new Vector3(transform.localPosition.x, LimitBotton, transform.localPosition.z);
-            finalPos = finalPos = new Vector3(finalPos.x, LimitBotton, finalPos.z);
+            finalPos = new Vector3(finalPos.x, LimitBotton, finalPos.z);
         }
         currentPos = transform.localPosition;
     }

@@ -275,7 +275,7 @@ public class PlayerManager : MonoBehaviour {
 		while(time>=0)
 		{
 			time	-= Time.deltaTime;
-			sprite.color	= Color.Lerp(new Color(1f,1f,1f,1f), fromColor, time/originalTime);
+			sprite.color	= Color.Lerp(Color.white, fromColor, time/originalTime);
 			yield return null;
 		}
 		StartCoroutine(ColorOut(sprite, originalTime, color));

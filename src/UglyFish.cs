@@ -273,11 +273,11 @@ public class UglyFish : MonoBehaviour {
 		// z is dropped so the fish stays in its plane.
 		targetDirection = new Vector3(targetDirection.x, targetDirection.y, 0);
  		
-  		// Fixed swim speed. Speed scales it further down at line 433.
+  		// Fixed swim speed. Speed scales it further down.
   		velocityFinal = targetDirection * 100;
   	
 		float AngleRad = Mathf.Atan2(targetPosition.y - transform.position.y, targetPosition.x - transform.position.x);
-        float AngleDeg = (180 / Mathf.PI) * AngleRad;
+        float AngleDeg = Mathf.Rad2Deg * AngleRad;
         // Facing left turns the sprite by the atan2 angle, so FlipY keeps it upright.
         if(targetPosition.x < transform.position.x)
         {

@@ -31,7 +31,7 @@ public class UsersFB : MonoBehaviour {
 				lastLevel = level.numLevel;
 		}
 
-		UserProfile mainPlayer = Instantiate(UserFBPrefab, new Vector3(0, 0, 0), Quaternion.identity) as UserProfile;
+		UserProfile mainPlayer = Instantiate(UserFBPrefab, Vector3.zero, Quaternion.identity) as UserProfile;
 		mainPlayer.IsMainPlayer = true;
 		mainPlayer.UserId = FacebookManager.UserId;
 		mainPlayer.gameObject.GetComponent<UIPanel>().depth = 2;
@@ -124,7 +124,7 @@ public class UsersFB : MonoBehaviour {
 				// depth 2.
 				if(lastLevel > 0)
 				{
-					UserProfile user = Instantiate(UserFBPrefab, new Vector3(0, 0, 0), Quaternion.identity) as UserProfile;
+					UserProfile user = Instantiate(UserFBPrefab, Vector3.zero, Quaternion.identity) as UserProfile;
 					user.IsMainPlayer = false;
 					user.UserId = entry.Key;
 					user.gameObject.GetComponent<UIPanel>().depth = 1;
